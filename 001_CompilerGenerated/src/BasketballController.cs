@@ -303,7 +303,7 @@ public class BasketballController : MonoBehaviour
                 Time.timeScale = 0;
 
                 MainMenu.createInformation("POWERUPS", "Scoring FIRE BALLS will enable a random powerup for a short time. Get lucky with that throw!",
-                    "OK", -10.0f);
+                    "OK", -10);
             }
         }
         else

@@ -75,7 +75,7 @@ public class Globals : MonoBehaviour
 	public static bool b_rampage;
 
 	[NonSerialized]
-	public static bool debug_teldavik;
+	public static bool debug_jordan;
 
 	[NonSerialized]
 	public static float game_time = 120;
@@ -153,16 +153,23 @@ public class Globals : MonoBehaviour
 	public static int PRECISION = 2;
 
 	[NonSerialized]
-	public static int EXTRA = 3;
+	public const int EXTRA = 3;
 
 	[NonSerialized]
-	public static int BULLET_TIME = 4;
+	public const int BULLET_TIME = 4;
 
 	[NonSerialized]
-	public static int RAMPAGE = 5;
+	public const int RAMPAGE = 5;
 
 	[NonSerialized]
 	public static int MAX_POWERS = 6;
+
+	public const int EXTEND_ARROW_1 = 100;
+
+	public const int EXTEND_ARROW_2 = 101;
+
+	[NonSerialized]
+	public static inApp im;
 
 	[NonSerialized]
 	public static bool b_fakeShadow = true;

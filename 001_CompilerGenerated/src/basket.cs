@@ -305,7 +305,7 @@ public class basket : MonoBehaviour {
 						if( plus.canSetFire() ) {
 							float f = Random.Range(0.0f,100f);
 							if( Globals.powers[Globals.RAMPAGE].getActive() == false &&
-								Globals.powers[Globals.FREE_THROW].getActive() == false ) {
+								Globals.getPower(Globals.FREE_THROW).getActive() == false ) {
 								Globals.power_chance += 3;
 							}
 							if( Globals.powers[Globals.BULLET_TIME].getActive() ) {
