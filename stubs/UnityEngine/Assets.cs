@@ -1,0 +1,85 @@
+// Plain stand-in of the Unity engine: assets and storage (Texture, Texture2D, WWW, PlayerPrefs).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net.Http;
+using System.Text;
+using System.Text.Json;
+
+namespace UnityEngine
+{
+	public class Texture : Object
+	{
+		public int width { get; protected set; }
+		public int height { get; protected set; }
+	}
+
+	public class Texture2D : Texture
+	{
+		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+
+		public bool LoadImage(byte[] data)
+		{
+			if (data == null || data.Length < 24 || data[0] != 0x89 || Encoding.ASCII.GetString(data, 1, 3) != "PNG"
+				|| Encoding.ASCII.GetString(data, 12, 4) != "IHDR") return false;
+			width = data[16] << 24 | data[17] << 16 | data[18] << 8 | data[19];
+			height = data[20] << 24 | data[21] << 16 | data[22] << 8 | data[23];
+			return true;
+		}
+	}
+
+	public class WWW
+	{
+		public WWW(string url)
+		{
+			try
+			{
+				using (var client = new HttpClient { Timeout = TimeSpan.FromSeconds(20) })
+				using (HttpResponseMessage response = client.GetAsync(url).GetAwaiter().GetResult())
+				{
+					if (response.IsSuccessStatusCode) bytes = response.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
+					else error = (int)response.StatusCode + " " + response.ReasonPhrase;
+				}
+			}
+			catch (Exception e) { error = e.Message; }
+		}
+
+		public bool isDone { get { return true; } }
+		public string error { get; private set; }
+		public byte[] bytes { get; private set; } = new byte[0];
+		public string text { get { return Encoding.UTF8.GetString(bytes); } }
+		public Texture2D texture { get { var t = new Texture2D(2, 2); LoadImageIntoTexture(t); return t; } }
+		public void LoadImageIntoTexture(Texture2D tex) { if (error == null) tex.LoadImage(bytes); }
+	}
+
+	public static class PlayerPrefs
+	{
+		class Data
+		{
+			public Dictionary<string, int> ints { get; set; } = new Dictionary<string, int>();
+			public Dictionary<string, string> strings { get; set; } = new Dictionary<string, string>();
+		}
+
+		static string path = "playerprefs.json";
+		static Data data;
+		static Data D { get { return data ?? (data = Load()); } }
+		static Data Load() { return File.Exists(path) ? JsonSerializer.Deserialize<Data>(File.ReadAllText(path)) ?? new Data() : new Data(); }
+
+		public static string FilePath { get { return path; } set { path = value; data = Load(); } }
+
+		public static int GetInt(string key, int defaultValue = 0) { return D.ints.TryGetValue(key, out int v) ? v : defaultValue; }
+		public static void SetInt(string key, int value) { D.strings.Remove(key); D.ints[key] = value; }
+		public static string GetString(string key, string defaultValue = "") { return D.strings.TryGetValue(key, out string v) ? v : defaultValue; }
+		public static void SetString(string key, string value) { D.ints.Remove(key); D.strings[key] = value; }
+		public static bool HasKey(string key) { return D.ints.ContainsKey(key) || D.strings.ContainsKey(key); }
+		public static void DeleteKey(string key) { D.ints.Remove(key); D.strings.Remove(key); }
+		public static void DeleteAll() { D.ints.Clear(); D.strings.Clear(); }
+
+		public static void Save()
+		{
+			string dir = Path.GetDirectoryName(Path.GetFullPath(path));
+			Directory.CreateDirectory(dir);
+			File.WriteAllText(path, JsonSerializer.Serialize(D));
+		}
+	}
+}
