@@ -33,13 +33,24 @@ public class FacebookIntegration : MonoBehaviour
 	public FBprofile profile;
 	public NoArgCallback reloadGUIGlobalScores;
 
+	private NoArgCallback initCompleted;
+
+	// As the SDK's, the init completes on a later frame (MainMenu sets its callbacks meanwhile).
 	public void init(NoArgCallback callback)
 	{
 		FB.Init(delegate() {
-			initiated = true;
-			if (callback != null)
-				callback();
+			initCompleted = callback ?? delegate() {};
 		});
+	}
+
+	void Update()
+	{
+		if (initCompleted == null)
+			return;
+		NoArgCallback callback = initCompleted;
+		initCompleted = null;
+		initiated = true;
+		callback();
 	}
 
 	public void Login()
@@ -95,6 +106,7 @@ public class FacebookIntegration : MonoBehaviour
 					fetchImage(loaded[i].picture, delegate(Texture2D t, string u) {});
 			}
 			scores = loaded;
+			MainMenu.b_scoreLoadFinish = true;
 		});
 		FB.API("/app/achievements", HttpMethod.GET, delegate(FBResult result) {
 			List<object> data = readData(result);

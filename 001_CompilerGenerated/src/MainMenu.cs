@@ -252,6 +252,7 @@ public class MainMenu : MonoBehaviour {
 		store.FindElement("infobut1").text = "(0.89 €)";
 		store.FindElement("infobut2").text = "(1.79 €)";
 		store.FindElement("infobut3").text = "(2.69 €)";
+		if (Globals.im != null) productsRequestLoaded();
 		
 		
 		this.updateCoinsGUI();
