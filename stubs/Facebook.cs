@@ -29,14 +29,12 @@ public static class FB
 	// Host-readable: every app request seeded or sent ({"id","from":{"id","name"},"to","message","title","data"}).
 	public static List<Dictionary<string, object>> Requests = new List<Dictionary<string, object>>();
 
-	public static bool IsInitialized { get; private set; }
 	public static bool IsLoggedIn { get; private set; }
 	public static string AccessToken { get; private set; } = "";
 	public static string UserId { get { return IsLoggedIn ? (string)user["id"] : ""; } }
 
 	public static void Init(InitDelegate onInitComplete)
 	{
-		IsInitialized = true;
 		if (onInitComplete != null) onInitComplete();
 	}
 
@@ -96,7 +94,7 @@ public static class FB
 		userScore = -1;
 		lastId = 0;
 		friends.Clear(); appAchievements.Clear(); userAchievements.Clear(); Requests.Clear();
-		IsInitialized = IsLoggedIn = false;
+		IsLoggedIn = false;
 		AccessToken = "";
 	}
 

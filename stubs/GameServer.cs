@@ -19,7 +19,7 @@ public static class GameServer
 	class Score { public string Name; public long Value; public int Order; }
 
 	public static readonly List<Banner> Banners = new List<Banner>();
-	public static int Port { get; private set; }
+	static int Port;
 	static readonly Dictionary<string, Score> scores = new Dictionary<string, Score>();
 	static readonly object sync = new object();
 	static readonly SemaphoreSlim slots = new SemaphoreSlim(16);

@@ -20,8 +20,6 @@ public class FacebookTests
 
 	static bool Shown(string gui, string element) { return Host.Gui(gui).FindElement(element).visible; }
 
-	static void CloseAlert() { if (Host.Gui("GUIAlerta").enabled) Host.Tap("GUIAlerta", "butok"); }
-
 	[Fact]
 	public void LoginShowsNameAndSocialButtons()
 	{
@@ -101,7 +99,7 @@ public class FacebookTests
 		Login();
 		Host.StartFrenzy();
 		Host.EndGame(); // under 10 points: "go home"
-		CloseAlert();
+		Host.CloseAlert();
 		Host.Tap("GUIScore", "backbut");
 		Host.Tap("GUIMain", "logrosbut_android");
 		FBlogro home = FacebookIntegration.achievements.Values.Single(l => l.url == mobileIntegration.LOGRO_GOHOME);
@@ -143,12 +141,12 @@ public class FacebookTests
 		Host.Tap("GUIRequests", "btn1", 0); // Casey started playing
 		Assert.Equal("1", Globals.invFriendsArr.Single(f => f.id == "1002").confirmed);
 		Assert.Equal("2 friends missing for a big reward!", Host.Text("GUIAlerta", "label"));
-		CloseAlert();
+		Host.CloseAlert();
 		Host.Tap("GUIRequests", "btn1", 0);
-		CloseAlert();
+		Host.CloseAlert();
 		Host.Tap("GUIRequests", "btn1", 0);
 		Assert.Equal("Three friends invited! Claim your reward!", Host.Text("GUIAlerta", "label"));
-		CloseAlert();
+		Host.CloseAlert();
 		Host.Tap("GUIRequests", "btn1", 0); // Drew's invitation: confirmed back to Drew
 		Assert.Contains(FB.Requests, r => (string)r["data"] == "invite" && (string)r["to"] == "1003");
 		Assert.DoesNotContain(FB.Requests, r => (string)r["to"] == "1000");

@@ -73,11 +73,17 @@ public static class Host
 
 	public static string Text(string gui, string element) { return Gui(gui).FindElement(element).text; }
 
+	/// <summary>Closes the information alert when one is open.</summary>
+	public static void CloseAlert()
+	{
+		if (Gui("GUIAlerta").enabled) Tap("GUIAlerta", "butok");
+	}
+
 	/// <summary>From the menu into a frenzy game, past the first-game power-up notice.</summary>
 	public static void StartFrenzy()
 	{
 		Tap("GUIMain", "frenzybut");
-		if (Gui("GUIAlerta").enabled) Tap("GUIAlerta", "butok");
+		CloseAlert();
 		Tap("GUIPowerSelection", "playbut");
 		Wait(1);
 	}

@@ -61,18 +61,13 @@ public class JobTests
 		Assert.Equal("30", Host.Text("GUIScore", "punt"));
 	}
 
-	internal static void CloseAlert()
-	{
-		if (Host.Gui("GUIAlerta").enabled) Host.Tap("GUIAlerta", "butok");
-	}
-
 	/// <summary>From the menu into level i's game, past the pop-up and the power selection.</summary>
 	internal static void PlayLevel(int level)
 	{
 		Host.Tap("GUIMain", "playbut");
 		Host.Tap("GUILevels", "levelbutton", level);
 		Host.Tap("GUILevels", "playbut");
-		CloseAlert();
+		Host.CloseAlert();
 		Host.Tap("GUIPowerSelection", "playbut");
 		Host.Wait(1);
 		Assert.Equal(GAMEMODE.LEVELS, Globals.game_mode);
@@ -99,7 +94,7 @@ public class JobTests
 		Assert.Equal(3, PlayerPrefs.GetInt("StarsLevel_0", 0));
 		Assert.Equal(points, PlayerPrefs.GetInt("PointsLevel_0", 0));
 		Assert.Equal(points, Globals.getScoreLevel(0));
-		CloseAlert();
+		Host.CloseAlert();
 		Host.Tap("GUIScore", "backbut");
 		Host.Tap("GUIMain", "playbut");
 		Assert.True(Host.Gui("GUILevels").FindElement("levelstars3").array_data[0].visible);
@@ -119,7 +114,7 @@ public class JobTests
 		Host.EndGame();
 		Assert.Equal(STATE.SCORE, Globals.state);
 		Assert.Equal(1, PlayerPrefs.GetInt("StarsLevel_5", 0));
-		CloseAlert();
+		Host.CloseAlert();
 		Host.Tap("GUIScore", "replaybut");
 		Assert.Equal(GAMEMODE.COIN_RAMPAGE, Globals.game_mode);
 		Assert.Equal(STATE.GAME, Globals.state);

@@ -5,8 +5,6 @@ using Xunit;
 /// <summary>Saved progress: PlayerPrefs through EncDec, and the cloud copy merged by decodeAppState.</summary>
 public class SaveTests
 {
-	static PowerUp Power(int id) { return Globals.getPower(id); }
-
 	static void SaveBest(GAMEMODE mode, int best)
 	{
 		Globals.game_mode = mode;
@@ -20,8 +18,8 @@ public class SaveTests
 		Host.Start();
 		Globals.coins = 4321;
 		Globals.games_played = 17;
-		Power(Globals.PRECISION).init(3, false);
-		Power(Globals.BONUS).init(4, false);
+		Globals.getPower(Globals.PRECISION).init(3, false);
+		Globals.getPower(Globals.BONUS).init(4, false);
 		Globals.invFriendsArr.Add(FBprofile.FBinvitation("1001", "Blake", "1"));
 		Globals.invFriendsArr.Add(FBprofile.FBinvitation("1002", "Casey", "0"));
 		Globals.invitedFriends = 1;
@@ -40,7 +38,7 @@ public class SaveTests
 		Globals.game_mode = GAMEMODE.THREE_POINTER;
 		Globals.reloadMaxScore();
 		Assert.Equal(77, Globals.max_score);
-		Assert.Equal(new[] { 4, 0, 3, 1, 0, 0 }, System.Array.ConvertAll(new[] { 0, 1, 2, 3, 4, 5 }, id => Power(id).getLevel()));
+		Assert.Equal(new[] { 4, 0, 3, 1, 0, 0 }, System.Array.ConvertAll(new[] { 0, 1, 2, 3, 4, 5 }, id => Globals.getPower(id).getLevel()));
 		Assert.True(Globals.b_app_rated);
 		Assert.False(Globals.b_fb_liked);
 		Assert.True(Globals.b_twitter_follow);
@@ -69,14 +67,14 @@ public class SaveTests
 		// Remote 200 coins + precision 2 (500 + 1000) is worth more than 1000 coins: taken.
 		Assert.True(Globals.decodeAppState(Cloud(200, 200, 20, "1|0|2|1|0|0"), false));
 		Assert.Equal(200, Globals.coins);
-		Assert.Equal(2, Power(Globals.PRECISION).getLevel());
+		Assert.Equal(2, Globals.getPower(Globals.PRECISION).getLevel());
 		Assert.True(Globals.b_fb_liked);
 		Assert.Equal(300, Globals.max_score);
 		Assert.Equal(20, Globals.games_played);
 		// More coins but less in total (1700 = 1700): the local side stays; a better score still comes.
 		Assert.True(Globals.decodeAppState(Cloud(1700, 400, 5, "1|0|0|1|0|0", "1:3"), false));
 		Assert.Equal(200, Globals.coins);
-		Assert.Equal(2, Power(Globals.PRECISION).getLevel());
+		Assert.Equal(2, Globals.getPower(Globals.PRECISION).getLevel());
 		Assert.Equal(400, Globals.max_score);
 		Assert.Equal(20, Globals.games_played);
 		Assert.Equal(2, PlayerPrefs.GetInt("StarsLevel_0", 0));
@@ -84,7 +82,7 @@ public class SaveTests
 		Assert.False(Globals.decodeAppState(Cloud(100, 1, 1, "1|0|0|1|0|0"), false));
 		Host.Restart();
 		Assert.Equal(200, Globals.coins);
-		Assert.Equal(2, Power(Globals.PRECISION).getLevel());
+		Assert.Equal(2, Globals.getPower(Globals.PRECISION).getLevel());
 		Assert.Equal(400, Globals.max_score);
 	}
 
@@ -111,7 +109,7 @@ public class SaveTests
 	{
 		Host.Start();
 		Globals.coins = 5000;
-		Power(Globals.PRECISION).init(2, false);
+		Globals.getPower(Globals.PRECISION).init(2, false);
 		Globals.saveData();
 		string state = CloudSave.Data;
 		string[] cloud = state.Split('|'), now = Globals.encodeAppState().Split('|');
@@ -123,7 +121,7 @@ public class SaveTests
 		Assert.Equal(0, Globals.coins);
 		Host.Tap("GUIMain", "gplus_login");
 		Assert.Equal(5000, Globals.coins);
-		Assert.Equal(2, Power(Globals.PRECISION).getLevel());
+		Assert.Equal(2, Globals.getPower(Globals.PRECISION).getLevel());
 		Assert.Equal("Coins: 5,000", Host.Text("GUIHeader", "head"));
 	}
 }

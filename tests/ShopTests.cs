@@ -10,8 +10,6 @@ public class ShopTests
 		if (Host.Gui("GUIAlerta").enabled) Host.Tap("GUIAlerta", "butok");
 	}
 
-	static PowerUp Power(int id) { return Globals.getPower(id); }
-
 	[Fact]
 	public void PowerShopUnlocksUpgradesAndSells()
 	{
@@ -23,26 +21,26 @@ public class ShopTests
 		Host.Tap("GUIPowerSelection", "btn4");
 		Assert.Equal("Precision", Host.Text("GUIAlerta", "box"));
 		Host.Tap("GUIAlerta", "butno");
-		Assert.Equal(0, Power(Globals.PRECISION).getLevel());
+		Assert.Equal(0, Globals.getPower(Globals.PRECISION).getLevel());
 		Host.Tap("GUIPowerSelection", "btn4");
 		Host.Tap("GUIAlerta", "butyes");
 		Assert.Equal(1500, Globals.coins);
-		Assert.Equal(1, Power(Globals.PRECISION).getLevel());
+		Assert.Equal(1, Globals.getPower(Globals.PRECISION).getLevel());
 		Assert.Equal("LEVEL 1\nUPGRADE", Host.Text("GUIPowerSelection", "btn4"));
 		Assert.Equal("1,000 COINS", Host.Text("GUIPowerSelection", "price4"));
 		Host.Tap("GUIPowerSelection", "btn4");
 		Host.Tap("GUIAlerta", "butyes");
 		Assert.Equal(500, Globals.coins);
-		Assert.Equal(2, Power(Globals.PRECISION).getLevel());
+		Assert.Equal(2, Globals.getPower(Globals.PRECISION).getLevel());
 		Host.Tap("GUIPowerSelection", "btn4");
 		Assert.Equal("SELL", Host.Text("GUIAlerta", "butok"));
 		Host.Tap("GUIAlerta", "butok");
 		Assert.Equal(1500, Globals.coins);
-		Assert.Equal(1, Power(Globals.PRECISION).getLevel());
+		Assert.Equal(1, Globals.getPower(Globals.PRECISION).getLevel());
 		Host.Restart();
 		Assert.Equal(1500, Globals.coins);
-		Assert.Equal(1, Power(Globals.PRECISION).getLevel());
-		Assert.Equal(1, Power(Globals.BONUS).getLevel());
+		Assert.Equal(1, Globals.getPower(Globals.PRECISION).getLevel());
+		Assert.Equal(1, Globals.getPower(Globals.BONUS).getLevel());
 	}
 
 	[Fact]
@@ -54,14 +52,14 @@ public class ShopTests
 		Host.Tap("GUIAlerta", "butyes");
 		Assert.Equal(STATE.BUY_COINS, Globals.state);
 		Assert.True(Host.Gui("GUIStore").enabled);
-		Assert.Equal(0, Power(Globals.RAMPAGE).getLevel());
+		Assert.Equal(0, Globals.getPower(Globals.RAMPAGE).getLevel());
 		Host.Tap("GUIStore", "backbut");
 		Host.Tap("GUIPowerSelection", "btn1");
 		Assert.False(Host.Gui("GUIAlerta").FindElement("butok").visible);
 		Host.Tap("GUIAlerta", "butyes");
 		Assert.Equal(STATE.BUY_COINS, Globals.state);
-		Assert.Equal(1, Power(Globals.BONUS).getLevel());
-		Power(Globals.RAMPAGE).init(5, false);
+		Assert.Equal(1, Globals.getPower(Globals.BONUS).getLevel());
+		Globals.getPower(Globals.RAMPAGE).init(5, false);
 		Globals.coins = 100000;
 		Globals.saveData();
 		Host.Restart();
@@ -71,7 +69,7 @@ public class ShopTests
 		Assert.False(Host.Gui("GUIAlerta").FindElement("butyes").visible);
 		Host.Tap("GUIAlerta", "butok");
 		Assert.Equal(100000, Globals.coins);
-		Assert.Equal(5, Power(Globals.RAMPAGE).getLevel());
+		Assert.Equal(5, Globals.getPower(Globals.RAMPAGE).getLevel());
 	}
 
 	[Fact]
@@ -94,8 +92,8 @@ public class ShopTests
 	public void PowerPricesComeFromCostsLevelByLevel()
 	{
 		Host.Start();
-		Assert.Equal(0, Power(Globals.BONUS).getUnlockCost());
-		Assert.Equal(0, Power(Globals.EXTRA).getUnlockCost());
+		Assert.Equal(0, Globals.getPower(Globals.BONUS).getUnlockCost());
+		Assert.Equal(0, Globals.getPower(Globals.EXTRA).getUnlockCost());
 		foreach (PowerUp p in Globals.powers)
 		{
 			int id = p.getId(), total = 0;
@@ -131,7 +129,7 @@ public class ShopTests
 	{
 		Host.Start();
 		foreach (PowerUp p in Globals.powers) p.init(0, false);
-		for (int i = 0; i < idLevel.Length; i += 2) Power(idLevel[i]).init(idLevel[i + 1], false);
+		for (int i = 0; i < idLevel.Length; i += 2) Globals.getPower(idLevel[i]).init(idLevel[i + 1], false);
 		Host.StartFrenzy();
 	}
 
@@ -141,12 +139,12 @@ public class ShopTests
 		FrenzyWith(Globals.EXTRA, 1);
 		float clock = basket.time;
 		ScoreFireBall();
-		Assert.True(Power(Globals.EXTRA).getActive());
+		Assert.True(Globals.getPower(Globals.EXTRA).getActive());
 		Assert.InRange(basket.time, clock + 8 - 3, clock + 8);
 		Assert.Equal("+8", Host.Text("GUIGame", "time_bonus"));
 		Assert.True(Host.Gui("GUIGame").FindElement("powerup1").visible);
 		Host.Wait(3);
-		Assert.False(Power(Globals.EXTRA).getActive());
+		Assert.False(Globals.getPower(Globals.EXTRA).getActive());
 		Assert.False(Host.Gui("GUIGame").FindElement("powerup1").visible);
 	}
 
@@ -158,7 +156,7 @@ public class ShopTests
 		Assert.Equal(0.7f, Time.timeScale);
 		Assert.Equal(0.014f, Time.fixedDeltaTime, 4);
 		Host.Wait(5);
-		Assert.False(Power(Globals.BULLET_TIME).getActive());
+		Assert.False(Globals.getPower(Globals.BULLET_TIME).getActive());
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal(0.02f, Time.fixedDeltaTime);
 

@@ -153,7 +153,7 @@ public static class mobileIntegration
 	/// </summary>
 	public static void sendAchievementGame(string url)
 	{
-		if (!FB.IsLoggedIn || FacebookIntegration.achievements == null)
+		if (!FB.IsLoggedIn)
 			return;
 		foreach (FBlogro logro in FacebookIntegration.achievements.Values)
 		{

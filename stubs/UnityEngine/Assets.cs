@@ -47,8 +47,6 @@ namespace UnityEngine
 		public bool isDone { get { return true; } }
 		public string error { get; private set; }
 		public byte[] bytes { get; private set; } = new byte[0];
-		public string text { get { return Encoding.UTF8.GetString(bytes); } }
-		public Texture2D texture { get { var t = new Texture2D(2, 2); LoadImageIntoTexture(t); return t; } }
 		public void LoadImageIntoTexture(Texture2D tex) { if (error == null) tex.LoadImage(bytes); }
 	}
 
@@ -71,9 +69,6 @@ namespace UnityEngine
 		public static void SetInt(string key, int value) { D.strings.Remove(key); D.ints[key] = value; }
 		public static string GetString(string key, string defaultValue = "") { return D.strings.TryGetValue(key, out string v) ? v : defaultValue; }
 		public static void SetString(string key, string value) { D.ints.Remove(key); D.strings[key] = value; }
-		public static bool HasKey(string key) { return D.ints.ContainsKey(key) || D.strings.ContainsKey(key); }
-		public static void DeleteKey(string key) { D.ints.Remove(key); D.strings.Remove(key); }
-		public static void DeleteAll() { D.ints.Clear(); D.strings.Clear(); }
 
 		public static void Save()
 		{

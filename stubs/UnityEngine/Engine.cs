@@ -148,7 +148,6 @@ namespace UnityEngine
 		public static float deltaTime { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
 		public static float timeSinceLevelLoad { get; internal set; }
-		public static int frameCount { get; private set; }
 		public static float timeScale { get; set; } = 1;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 
@@ -158,12 +157,10 @@ namespace UnityEngine
 			deltaTime = dt * timeScale;
 			time += deltaTime;
 			timeSinceLevelLoad += deltaTime;
-			frameCount++;
 		}
 		internal static void Reset()
 		{
 			time = deltaTime = realtimeSinceStartup = timeSinceLevelLoad = 0;
-			frameCount = 0;
 			timeScale = 1;
 			fixedDeltaTime = 0.02f;
 		}
@@ -186,7 +183,6 @@ namespace UnityEngine
 		public static bool GetMouseButton(int button) { return button == 0 && held; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && held && !wasHeld; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && !held && wasHeld; }
-		public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return keys.Contains(key); }
 
 		internal static void NextFrame()

@@ -8,13 +8,10 @@ namespace UnityEngine
 {
 	public class Object
 	{
-		static int lastId;
-		int id = ++lastId;
 		internal bool destroyed;
 		string objName = "";
 
 		public virtual string name { get { return objName; } set { objName = value; } }
-		public int GetInstanceID() { return id; }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
 		static bool Dead(Object o) { return (object)o == null || o.destroyed; }
@@ -41,7 +38,6 @@ namespace UnityEngine
 			if (!(original is GameObject src))
 			{
 				Object copy = (Object)original.MemberwiseClone();
-				copy.id = ++lastId;
 				copy.destroyed = false;
 				copy.name = original.name + "(Clone)";
 				return copy;
@@ -71,7 +67,6 @@ namespace UnityEngine
 			{
 				if (c is Transform || c.destroyed) continue;
 				var n = (Component)c.MemberwiseClone();
-				n.id = ++lastId;
 				n.OnCloned();
 				go.components.Add(n);
 				map[c] = n;
@@ -103,7 +98,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public Transform transform { get; private set; }
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -113,7 +107,6 @@ namespace UnityEngine
 		}
 
 		internal bool InPrefab { get { return transform.root.gameObject.prefab; } }
-		public bool activeSelf { get { return activeSelfF; } }
 		public bool activeInHierarchy { get { return activeSelfF && (transform.parentT == null || transform.parentT.gameObject.activeInHierarchy); } }
 		public void SetActive(bool value) { activeSelfF = value; if (value) Engine.AwakePending(); }
 
@@ -188,7 +181,6 @@ namespace UnityEngine
 		public GameObject gameObject { get; internal set; }
 		public Transform transform { get { return gameObject.transform; } }
 		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
-		public string tag { get { return gameObject.tag; } }
 
 		public T GetComponent<T>() where T : Component { return gameObject.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
@@ -224,7 +216,6 @@ namespace UnityEngine
 			get { return parentT == null ? localRotation : parentT.rotation * localRotation; }
 			set { localRotation = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value; }
 		}
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Transform root { get { return parentT == null ? this : parentT.root; } }
 
 		public Transform parent
@@ -233,14 +224,6 @@ namespace UnityEngine
 			set { Vector3 p = position; Quaternion r = rotation; Attach(value); position = p; rotation = r; }
 		}
 		internal void Attach(Transform p) { parentT?.children.Remove(this); parentT = p; p?.children.Add(this); }
-
-		public Transform Find(string name)
-		{
-			Transform t = this;
-			foreach (string part in name.Split('/'))
-				if ((t = t.children.FirstOrDefault(c => !c.destroyed && c.name == part)) == null) return null;
-			return t;
-		}
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
