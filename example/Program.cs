@@ -56,11 +56,12 @@ public static class Player
 		return null;
 	}
 
-	/// <summary>A finger put on the current ball, moved up by part of the screen height, released.</summary>
+	/// <summary>A finger put on the current ball, moved up by part of the screen height, released; true when the ball was thrown.</summary>
 	public static bool Swipe(float heightPart = 0.4f, float seconds = 0.25f)
 	{
 		GameObject ball = Ball();
 		if (ball == null) return false;
+		bool held = ball.rigidbody.isKinematic;
 		Vector3 s = Camera.main.WorldToScreenPoint(ball.transform.position);
 		Vector2 at = new Vector2(s.x, s.y);
 		Engine.SetMouse(at, false);
@@ -75,7 +76,7 @@ public static class Player
 		}
 		Engine.SetMouse(at + new Vector2(0, Screen.height * heightPart), false);
 		for (int i = 0; i < 5; i++) Step();
-		return true;
+		return held && ball != null && !ball.rigidbody.isKinematic;
 	}
 
 	/// <summary>The thrown ball passing down through the hoop's trigger.</summary>
@@ -148,6 +149,12 @@ public static class Program
 		}
 		PlayerPrefs.FilePath = prefs;
 		if (facebook) Seed();
+		// The phone's store lists the products the game asks for; its ad services have a video and an offer.
+		inApp.SetProducts(new inAppProduct(mobileIntegration.INAPP_COINS1, "$0.99"), new inAppProduct(mobileIntegration.INAPP_COINS2, "$1.99"),
+			new inAppProduct(mobileIntegration.INAPP_COINS3, "$2.99"), new inAppProduct(mobileIntegration.INAPP_EXTRATIME, "$0.49"));
+		AdColony.VideoReady = true;
+		AdColony.VideoReward = 50;
+		TapjoyPlugin.OfferPoints = 75;
 		GameServer.Start();
 		Scene.Launch();
 		Engine.Run(1);
@@ -176,14 +183,15 @@ public static class Program
 				Engine.Run(f - 1 / 60f);
 				Player.Step();
 				return null;
-			case "swipe": return Player.Swipe() ? null : "no ball";
+			case "swipe": return Player.Ball() == null ? "no ball" : Player.Swipe() ? null : "no throw";
+			case "show": return w.Length < 2 ? "show needs a GUI name" : Show(w[1]);
 			case "basket": return Player.Basket() ? null : "no thrown ball";
 			case "floor": return Player.Floor() ? null : "no thrown ball";
 			case "coin": return Player.Coin(w.Length > 1 ? int.Parse(w[1]) : 1) ? null : "no thrown ball";
 			case "back": Player.Back(); return null;
 		}
 		int bang = w[0].IndexOf('!');
-		if (bang < 0) return "unknown line (GUIName!element [index], wait S, swipe, basket, floor, coin [N], back)";
+		if (bang < 0) return "unknown line (GUIName!element [index], show GUIName, wait S, swipe, basket, floor, coin [N], back)";
 		string r = Player.Tap(w[0].Substring(0, bang), w[0].Substring(bang + 1), w.Length > 1 ? int.Parse(w[1]) : -1);
 		return r == null ? null : "not tappable: " + r;
 	}
@@ -213,10 +221,31 @@ public static class Program
 		return Scene.Gui.TryGetValue(name, out DefaultGUI g) && g.enabled ? g : null;
 	}
 
+	static string Flat(string text) { return (text ?? "").Replace("\n", " / "); }
+
+	static string Picture(Texture2D t) { return t == null ? "" : " [picture " + t.width + "x" + t.height + "]"; }
+
+	/// <summary>Every visible element of a GUI: name, text and any picture set, an array's visible cells with their index, what is disabled.</summary>
+	static string Show(string name)
+	{
+		if (!Scene.Gui.TryGetValue(name, out DefaultGUI g)) return name + " does not exist";
+		StringBuilder sb = new StringBuilder(name + (g.enabled ? " is shown" : " is not shown"));
+		foreach (DefaultGUI.GUIObject o in g.scene_objects)
+		{
+			if (!o.visible) continue;
+			sb.Append("\n    " + o.name + ": " + Flat(o.text) + Picture(o.tex) + (o.type == DefaultGUI.GUIObjectType.Array ? " x" + o.array_num : "") + (o.enabled ? "" : " (disabled)"));
+			if (o.isArray)
+				for (int i = 0; i < o.array_data.Count; i++)
+					if (o.array_data[i].visible)
+						sb.Append("\n      [" + i + "] " + Flat(o.array_data[i].text ?? o.text) + Picture(o.array_data[i].tex) + (o.array_data[i].enabled ? "" : " (disabled)"));
+		}
+		return sb.ToString();
+	}
+
 	static string Text(DefaultGUI g, string element)
 	{
 		DefaultGUI.GUIObject o = g.FindElement(element);
-		return o == null || !o.visible ? "" : (o.text ?? "").Replace("\n", " / ");
+		return o == null || !o.visible ? "" : Flat(o.text);
 	}
 
 	/// <summary>One compact block: state, coins, score, clock, what the screen shows, what the phone recorded.</summary>

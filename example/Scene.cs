@@ -41,6 +41,7 @@ public static class Scene
 	public static void Launch()
 	{
 		Screen.SetResolution(640, 960, true);
+		Engine.ExecutionOrder[typeof(MainMenu)] = -100; // the project's setting: MainMenu before the default (basket's back key)
 		Engine.SceneBuilder = Build;
 		Engine.BeginLoad();
 		Build();

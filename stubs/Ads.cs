@@ -1,4 +1,4 @@
-// Stands in for the ad services (AdColony reward videos, Tapjoy offers): no video and no points unless the host says so.
+// Stands in for the ad services (AdColony reward videos, Tapjoy offers): no video and no points unless the host sets them.
 public static class AdColony
 {
 	public delegate void V4VCResultDelegate(bool success, string name, int amount);
@@ -21,9 +21,24 @@ public static class AdColony
 
 public static class TapjoyPlugin
 {
-	public static void ShowOffers() { }
+	// Points of the one offer on the wall: completed once the wall is shown, awarded by the next GetTapPoints.
+	public static int OfferPoints;
+	static bool completed;
+	static int unclaimed;
 
-	public static void GetTapPoints() { }
+	public static void ShowOffers()
+	{
+		if (completed || OfferPoints <= 0) return;
+		completed = true;
+		unclaimed = OfferPoints;
+	}
+
+	public static void GetTapPoints()
+	{
+		int points = unclaimed;
+		unclaimed = 0;
+		if (points > 0) TapjoyPointsManager.Award(points);
+	}
 }
 
 public static class TapjoyPointsManager

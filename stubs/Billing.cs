@@ -1,4 +1,4 @@
-// Stands in for the billing service (the phone's in-app store): no products and unpaid answers unless the host says so.
+// Stands in for the billing service (the phone's in-app store): it lists the products the host offers; every purchase answers unpaid unless a test's own call sets NextAnswerPaid, and then only for an offered product.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -31,7 +31,7 @@ public class inApp
 
 	public static void purchase(string sku, Action<bool> answer)
 	{
-		bool paid = NextAnswerPaid;
+		bool paid = NextAnswerPaid && offered.Any(p => p.id == sku);
 		NextAnswerPaid = false;
 		answer(paid);
 	}

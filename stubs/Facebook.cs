@@ -20,6 +20,7 @@ public class FBResult
 
 public static class FB
 {
+	public const string GraphHost = "graph.facebook.com";
 	static Dictionary<string, object> user;
 	static int userScore = -1;
 	static int lastId;
@@ -70,6 +71,14 @@ public static class FB
 		foreach (string id in to)
 			Requests.Add(Obj("id", request + "_" + id, "from", new Dictionary<string, object>(user), "to", id, "message", message, "title", title, "data", data));
 		Answer(callback, Json.Serialize(Obj("request", request, "to", new List<object>(to))), null);
+	}
+
+	// A seeded user's or friend's picture address ("/{id}/picture" on GraphHost): the game server answers it with its blank image.
+	public static bool IsUserPicture(string path)
+	{
+		string[] p = path.Split('/');
+		return p.Length == 3 && p[0] == "" && p[2] == "picture" &&
+			(user != null && (string)user["id"] == p[1] || friends.Exists(f => (string)((Dictionary<string, object>)f["user"])["id"] == p[1]));
 	}
 
 	// Host-only seeding (seed the user first).

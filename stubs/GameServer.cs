@@ -1,4 +1,5 @@
-// Stands in for the game's promo and ranking server (www.promo-server.example): a local HTTP server that is also this process's proxy for that host.
+// Stands in for the game's promo and ranking server (www.promo-server.example): a local HTTP server that is also this process's proxy for that host,
+// and, through a TLS tunnel with its own certificate, for the Facebook stand-in's picture addresses.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -6,7 +7,10 @@ using System.IO.Compression;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.Net.Security;
 using System.Net.Sockets;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Text.Encodings.Web;
 using System.Text.Json;
@@ -26,6 +30,7 @@ public static class GameServer
 	static readonly JsonSerializerOptions json = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 	static TcpListener listener;
 	static byte[] png;
+	static X509Certificate2 certificate;
 	static int posts;
 
 	static GameServer() { Reset(); }
@@ -71,7 +76,7 @@ public static class GameServer
 		}
 	}
 
-	static void Serve(NetworkStream s)
+	static void Serve(Stream s, string tunnelHost = null)
 	{
 		s.ReadTimeout = s.WriteTimeout = 5000;
 		MemoryStream head = new MemoryStream();
@@ -84,7 +89,18 @@ public static class GameServer
 		string[] line = Encoding.ASCII.GetString(head.ToArray()).Split("\r\n")[0].Split(' ');
 		if (line.Length != 3) { Answer(s, 400, "text/plain", Encoding.ASCII.GetBytes("bad request")); return; }
 		string target = line[1];
-		if (target.StartsWith("http://", StringComparison.OrdinalIgnoreCase))
+		if (tunnelHost == null && line[0] == "CONNECT" && string.Equals(target, FB.GraphHost + ":443", StringComparison.OrdinalIgnoreCase))
+		{
+			byte[] established = Encoding.ASCII.GetBytes("HTTP/1.1 200 Connection established\r\n\r\n");
+			s.Write(established, 0, established.Length);
+			using (SslStream tls = new SslStream(s))
+			{
+				tls.AuthenticateAsServer(Certificate());
+				Serve(tls, FB.GraphHost);
+			}
+			return;
+		}
+		if (tunnelHost == null && target.StartsWith("http://", StringComparison.OrdinalIgnoreCase))
 		{
 			Uri u = new Uri(target);
 			if (!string.Equals(u.Host, Host, StringComparison.OrdinalIgnoreCase) || u.Port != 80) { Answer(s, 502, "text/plain", Encoding.ASCII.GetBytes("bad gateway")); return; }
@@ -101,10 +117,28 @@ public static class GameServer
 				int e = kv.IndexOf('=');
 				query[Uri.UnescapeDataString(e < 0 ? kv : kv.Substring(0, e))] = e < 0 ? "" : Uri.UnescapeDataString(kv.Substring(e + 1).Replace('+', ' '));
 			}
-		object body = Route(path, query);
+		object body = tunnelHost == null ? Route(path, query) : FB.IsUserPicture(path) ? Png() : null;
 		if (body is byte[] bytes) Answer(s, 200, "image/png", bytes);
 		else if (body != null) Answer(s, 200, "application/json", Encoding.UTF8.GetBytes(JsonSerializer.Serialize(body, json)));
 		else Answer(s, 404, "text/plain", Encoding.ASCII.GetBytes("not found"));
+	}
+
+	/// <summary>True for the certificate this server answers the tunnelled host with (the client side trusts it).</summary>
+	public static bool Issued(X509Certificate c)
+	{
+		lock (sync) return c != null && certificate != null && c.GetCertHashString() == certificate.GetCertHashString();
+	}
+
+	static X509Certificate2 Certificate()
+	{
+		lock (sync)
+		{
+			if (certificate != null) return certificate;
+			using (RSA rsa = RSA.Create(2048))
+			using (X509Certificate2 c = new CertificateRequest("CN=" + FB.GraphHost, rsa, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1)
+				.CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddYears(1)))
+				return certificate = X509CertificateLoader.LoadPkcs12(c.Export(X509ContentType.Pfx), null);
+		}
 	}
 
 	static bool EndsWithBlankLine(MemoryStream m)

@@ -30,10 +30,18 @@ public class FacebookTests
 		Assert.Equal("", Host.Text("GUIHeader", "user"));
 		Assert.All(social, e => Assert.False(Shown("GUIMain", e)));
 		Assert.True(Shown("GUIMain", "gplus_login"));
+		foreach (string e in new[] { "rankingbut", "request_button" })
+		{
+			Host.Tap("GUIMain", e); // logged out: a notice, then the menu
+			Assert.StartsWith("You must be logged in", Host.Text("GUIAlerta", "label"));
+			Host.CloseAlert();
+			Assert.Equal(STATE.MENU, Globals.state);
+			Assert.True(Host.Gui("GUIMain").enabled && Host.Gui("GUIHeader").enabled);
+		}
 		Program.Seed();
 		Login();
 		Assert.Equal("Alex Player", Host.Text("GUIHeader", "user"));
-		Assert.NotNull(Host.Gui("GUIHeader").FindElement("user").tex);
+		Assert.Equal(400, Host.Gui("GUIHeader").FindElement("user").tex.width); // the server's picture, not the failure blank
 		Assert.All(social, e => Assert.True(Shown("GUIMain", e)));
 		Assert.False(Shown("GUIMain", "gplus_login"));
 		Host.Restart(); // the stored credentials log in again
@@ -60,6 +68,7 @@ public class FacebookTests
 		Assert.Equal(new[] { "Drew Friend", "Alex Player", "Casey Friend", "Blake Friend" }, Cells("GUITop", "bgbox1"));
 		Assert.Equal(new[] { "300", "200", "120", "40" }, Cells("GUITop", "info1"));
 		Assert.Equal(new[] { "1", "2", "3", "4" }, Cells("GUITop", "btn1"));
+		Assert.All(Host.Gui("GUITop").FindElement("icon1").array_data, c => Assert.Equal(400, c.tex.width));
 		Host.Tap("GUITop", "otherbut");
 		Assert.Equal(Enumerable.Range(3, 10).Reverse().Select(i => "Player " + i), Cells("GUITopGlobal", "bgbox1"));
 		Assert.Equal(Enumerable.Range(1, 10).Select(i => i.ToString()), Cells("GUITopGlobal", "btn1"));
@@ -100,8 +109,8 @@ public class FacebookTests
 		Host.StartFrenzy();
 		Host.EndGame(); // under 10 points: "go home"
 		Host.CloseAlert();
-		Host.Tap("GUIScore", "backbut");
-		Host.Tap("GUIMain", "logrosbut_android");
+		Host.Tap("GUIScore", "logrobut");
+		Assert.Equal(STATE.LOGROS, Globals.state);
 		FBlogro home = FacebookIntegration.achievements.Values.Single(l => l.url == mobileIntegration.LOGRO_GOHOME);
 		var cells = Host.Gui("GUILogros").FindElement("btn1").array_data;
 		int i = cells.FindIndex(c => c.payload == home.id);
@@ -189,7 +198,8 @@ public class FacebookTests
 		GameServer.Banner banner = GameServer.Banners[0];
 		Assert.Equal(banner.Title, Host.Text("GUICrossPromo", "title"));
 		Assert.Equal(banner.Description, Host.Text("GUICrossPromo", "description"));
-		Assert.Equal(400, promo.FindElement("picture").tex.width);
+		Engine.Frame(1 / 60f);
+		Assert.Contains(Engine.Drawn, r => r.Image == promo.FindElement("picture").tex && r.Image.width == 400);
 		Host.Tap("GUICrossPromo", "accept");
 		Assert.Equal(new[] { banner.Url }, Engine.OpenedUrls);
 		Assert.False(promo.enabled);

@@ -33,7 +33,7 @@ public static class Host
 	{
 		Engine.Reset();
 		foreach (Type t in typeof(MainMenu).Assembly.GetTypes()) ResetStatics(t);
-		foreach (Type t in new[] { typeof(AdColony), typeof(TapjoyPointsManager), typeof(inApp), typeof(Phone) }) ResetStatics(t);
+		foreach (Type t in new[] { typeof(AdColony), typeof(TapjoyPlugin), typeof(TapjoyPointsManager), typeof(inApp), typeof(Phone) }) ResetStatics(t);
 		PlayerPrefs.FilePath = prefs;
 		UnityEngine.Random.seed = 7;
 		if (before != null) before();
@@ -98,9 +98,10 @@ public static class Host
 		Wait(1.2f);
 	}
 
-	/// <summary>Runs the clock out and waits for the results.</summary>
+	/// <summary>Runs the clock out (a drawn power may add time) and waits for the results.</summary>
 	public static void EndGame()
 	{
-		Wait(basket.time + 9);
+		while (basket.time > 0) Wait(basket.time);
+		Wait(9);
 	}
 }

@@ -110,6 +110,11 @@ public class JobTests
 	{
 		Host.Start(before: () => { for (int i = 0; i < 5; i++) PlayerPrefs.SetInt("StarsLevel_" + i, 1); });
 		PlayLevel(5);
+		Host.EndGame(); // failed: the replay goes back to the levels
+		Host.Tap("GUIScore", "replaybut");
+		Assert.Equal(STATE.LEVELS, Globals.state);
+		Host.Tap("GUILevels", "backbut");
+		PlayLevel(5);
 		for (int i = 0; i < 5; i++) Host.Shoot(true);
 		Host.EndGame();
 		Assert.Equal(STATE.SCORE, Globals.state);
@@ -149,6 +154,7 @@ public class JobTests
 		Assert.True(basket.time < clock);
 		Player.Back();
 		Assert.Equal(STATE.PAUSE, Globals.state);
+		Assert.False(Engine.QuitRequested);
 		Assert.Equal(0, Time.timeScale);
 		Host.Tap("GUIPause", "exitbut");
 		Assert.Equal(STATE.MENU, Globals.state);

@@ -13,6 +13,28 @@ public class SaveTests
 	}
 
 	[Fact]
+	public void BestScoreFollowsTheModeAndLevelTheMenuPicks()
+	{
+		Host.Start();
+		SaveBest(GAMEMODE.LEVELS, 12); // level 1's best (current_level starts at index 1)
+		SaveBest(GAMEMODE.NORMAL, 150);
+		Host.Restart();
+		Host.Tap("GUIMain", "playbut");
+		Host.Tap("GUIHeader", "gold");
+		Host.Tap("GUIStore", "but4"); // a reward saves
+		Assert.Equal(12, Globals.getScoreLevel(1));
+		Host.Tap("GUIStore", "backbut");
+		Host.Tap("GUILevels", "levelbutton", 0);
+		Host.Tap("GUIHeader", "gold");
+		Host.Tap("GUIStore", "but5");
+		Assert.Equal(0, Globals.getScoreLevel(0));
+		Host.Tap("GUIStore", "backbut");
+		Host.Tap("GUILevels", "backbut");
+		Host.Tap("GUIMain", "frenzybut");
+		Assert.Equal(150, Globals.max_score);
+	}
+
+	[Fact]
 	public void ProgressIsReadBackAfterRestartAndNotStoredAsPlainText()
 	{
 		Host.Start();

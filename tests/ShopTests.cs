@@ -181,11 +181,15 @@ public class ShopTests
 	[Fact]
 	public void CoinsStoreSellsAPackThroughBilling()
 	{
-		Host.Start();
+		StartWithStore(mobileIntegration.INAPP_COINS1);
 		Host.Tap("GUIHeader", "gold");
 		Assert.Equal(STATE.BUY_COINS, Globals.state);
 		Assert.True(Host.Gui("GUIStore").enabled);
 		Host.Tap("GUIStore", "but1");
+		Host.Wait(1.1f);
+		Assert.Equal(0, Globals.coins);
+		inApp.NextAnswerPaid = true;
+		Host.Tap("GUIStore", "but2"); // a pack the store does not offer stays unpaid
 		Host.Wait(1.1f);
 		Assert.Equal(0, Globals.coins);
 		inApp.NextAnswerPaid = true;
@@ -228,7 +232,13 @@ public class ShopTests
 		AdColony.VideoReady = true;
 		AdColony.VideoReward = 25;
 		Host.Tap("GUIStore", "but7");
-		TapjoyPointsManager.Award(40);
+		Assert.Equal(325, Globals.coins);
+		TapjoyPlugin.OfferPoints = 40;
+		Host.Tap("GUIStore", "but8");
+		Host.Tap("GUIStore", "but8");
+		Assert.Equal(325, Globals.coins);
+		Host.Tap("GUIStore", "backbut"); // a screen change asks for the offer's points
+		Host.Tap("GUIMain", "frenzybut");
 		Assert.Equal(365, Globals.coins);
 		Host.Restart();
 		Assert.Equal(365, Globals.coins);

@@ -302,6 +302,7 @@ public class MainMenu : MonoBehaviour {
 				else
 				{
 					Globals.game_mode = GAMEMODE.LEVELS;
+					Globals.reloadMaxScore();
 					this.goToScene(STATE.LEVELS);
 				}
 			}
@@ -507,11 +508,13 @@ public class MainMenu : MonoBehaviour {
 					else if(var == "frenzybut")
 					{
 						Globals.game_mode = GAMEMODE.NORMAL;
+						Globals.reloadMaxScore();
 						this.goToScene(STATE.POWER_SELECTION);	
 					}
 					else if (var == "playbut")
 					{
 						Globals.game_mode = GAMEMODE.LEVELS;
+						Globals.reloadMaxScore();
 						this.goToScene(STATE.LEVELS);
 					}
 					
@@ -681,6 +684,7 @@ public class MainMenu : MonoBehaviour {
 						if (CrossPromo.num_loads_main_menu != 1)		
 							mobileIntegration.showInterstitial();
 						
+						this.goToScene(STATE.LOGROS);
 					}
 					else if(var == "gplus_login")
 					{
@@ -931,6 +935,7 @@ public class MainMenu : MonoBehaviour {
 					else if (var == "levelbutton")
 					{
 						Levels.current_level = index;
+						Globals.reloadMaxScore();
 						showLevelPopup();
 					}
 					else if (var == "playbut")
@@ -2222,6 +2227,7 @@ public class MainMenu : MonoBehaviour {
 			}
 			else
 			{
+				this.goToScene(STATE.MENU);
 				createInformation("ACHIEVEMENTS", "You must be logged in to facebook to see the achievements", "OK" ,0);
 			}
 			
@@ -2239,6 +2245,7 @@ public class MainMenu : MonoBehaviour {
 			}
 			else
 			{
+				this.goToScene(STATE.MENU);
 				createInformation("TOP SCORES","You must be logged in to facebook to see the top scores", "OK", 0);
 			}
 		}
@@ -2253,6 +2260,7 @@ public class MainMenu : MonoBehaviour {
 			else
 			{
 				
+				this.goToScene(STATE.MENU);
 				createInformation("TOP SCORES","You must be logged in to facebook to see the top scores", "OK", 0);
 			}
 		}
@@ -2268,6 +2276,7 @@ public class MainMenu : MonoBehaviour {
 			}
 			else
 			{
+				this.goToScene(STATE.MENU);
 				createInformation("FRIENDS","You must be logged in to facebook to see friends' interaction", "OK", 0);	
 			}
 		}

@@ -414,6 +414,8 @@ public class basket : MonoBehaviour {
 							PlayerPrefs.SetInt("PointsLevel_"+Levels.current_level, points);
 						}
 						PlayerPrefs.Save();
+					} else {
+						Levels.first_success = false;
 					}
 					Globals.saveData();
 					mobileIntegration.trackEvent("coins","income","game coins",last_coins);

@@ -98,7 +98,7 @@ public class CrossPromo : DefaultGUIController {
 			//title,description,picture		
 			cross_promo_gui.FindElement("title").text = titulo;
 			cross_promo_gui.FindElement("description").text = descripcion;
-			cross_promo_gui.FindElement("picture").tex = tex;
+			cross_promo_gui.FindElement("picture").setTexture(tex);
 			
 			//Show it
 			cross_promo_gui.enabled = true;

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
+using System.Net.Security;
 using System.Text;
 using System.Text.Json;
 
@@ -34,7 +35,9 @@ namespace UnityEngine
 		{
 			try
 			{
-				using (var client = new HttpClient { Timeout = TimeSpan.FromSeconds(20) })
+				// The game server stand-in's own certificate is trusted, as the phone trusts the real hosts'.
+				var handler = new HttpClientHandler { ServerCertificateCustomValidationCallback = (m, c, chain, e) => e == SslPolicyErrors.None || GameServer.Issued(c) };
+				using (var client = new HttpClient(handler) { Timeout = TimeSpan.FromSeconds(20) })
 				using (HttpResponseMessage response = client.GetAsync(url).GetAwaiter().GetResult())
 				{
 					if (response.IsSuccessStatusCode) bytes = response.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();

@@ -30,6 +30,8 @@ namespace UnityEngine
 		public static List<string> OpenedUrls = new List<string>();
 		public static bool QuitRequested;
 		public static RuntimePlatform Platform = RuntimePlatform.Android;
+		/// <summary>The project's script execution order: scripts of a lower value run before the rest (0).</summary>
+		public static readonly Dictionary<Type, int> ExecutionOrder = new Dictionary<Type, int>();
 
 		public static void Reset()
 		{
@@ -71,7 +73,7 @@ namespace UnityEngine
 		{
 			Time.Advance(dt);
 			Input.NextFrame();
-			MonoBehaviour[] snapshot = behaviours.ToArray();
+			MonoBehaviour[] snapshot = behaviours.OrderBy(Order).ToArray();
 			foreach (MonoBehaviour b in snapshot)
 				if (Runs(b) && b.awoken && !b.started) { b.started = true; Call(b, "Start", null); }
 			foreach (MonoBehaviour b in snapshot)
@@ -106,13 +108,14 @@ namespace UnityEngine
 			behaviours.RemoveAll(b => b.destroyed);
 		}
 
+		static int Order(MonoBehaviour b) { return ExecutionOrder.TryGetValue(b.GetType(), out int o) ? o : 0; }
 		static bool Runs(MonoBehaviour b) { return !b.destroyed && b.enabled && b.gameObject.activeInHierarchy && !b.gameObject.InPrefab; }
 		internal static IEnumerable<GameObject> Live() { return objects.Where(g => !g.destroyed && !g.InPrefab); }
 
 		internal static void AwakePending()
 		{
 			if (loading) return;
-			foreach (MonoBehaviour b in behaviours.ToArray())
+			foreach (MonoBehaviour b in behaviours.OrderBy(Order).ToArray())
 				if (!b.awoken && !b.destroyed && b.gameObject.activeInHierarchy && !b.gameObject.InPrefab) Awake(b);
 		}
 		internal static void Awake(MonoBehaviour b) { b.awoken = true; Call(b, "Awake", null); }
