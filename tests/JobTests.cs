@@ -36,6 +36,15 @@ public class JobTests
 		Assert.Equal(points, Globals.max_score);
 		int coins = Globals.coins;
 		Assert.True(coins > 0);
+		Host.CloseAlert();
+		Player.Back(); // from the results to the menu, in the same scene
+		Host.StartFrenzy();
+		Assert.Equal(0, basket.points);
+		Host.EndGame();
+		Assert.Equal(STATE.SCORE, Globals.state);
+		Host.CloseAlert();
+		Host.Tap("GUIScore", "share_button"); // no record this time
+		Assert.StartsWith("share I've just got a new great score!", Phone.Log.FindLast(l => l.StartsWith("share ")));
 		Host.Restart();
 		Assert.Equal(coins, Globals.coins);
 	}
@@ -103,6 +112,13 @@ public class JobTests
 		Host.Tap("GUILevels", "backbut");
 		Host.Tap("GUILevels", "levelbutton", 0);
 		Assert.Equal(DefaultGUI.formatNumber(points.ToString()), Host.Text("GUILevels", "completepoints"));
+		Host.Tap("GUILevels", "backbut");
+		Host.Tap("GUILevels", "backbut");
+		PlayLevel(0); // played again for fewer stars: the best stay
+		for (int i = 0; i < 20; i++) Host.Shoot(i < 4);
+		Host.Wait(3);
+		Assert.InRange(Levels.current_level_stars, 1, 2);
+		Assert.Equal(3, PlayerPrefs.GetInt("StarsLevel_0", 0));
 	}
 
 	[Fact]

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -104,11 +105,15 @@ public class ScreensTests
 	{
 		Host.Start();
 		string url = "http://www.promo-server.example/images/banners/banner1.png";
-		new GamesImage(new Rect(0, 0, 10, 10), url);
+		ImageHost host = new GameObject("image").AddComponent<ImageHost>();
+		Task<GamesImage> made = Task.Run(() => new GamesImage(new Rect(0, 0, 10, 10), url));
+		Assert.True(made.Wait(5000), "the game stopped for the download");
+		host.image = made.Result;
+		Assert.False(FacebookIntegration.imageCache.ContainsKey(url)); // downloaded while the frames go on
+		Engine.Frame(1 / 60f);
 		Texture2D picture = FacebookIntegration.imageCache[url];
 		Assert.Equal(400, picture.width);
 		GameServer.Banners.Clear(); // the server has no picture any more: only the cache has it
-		ImageHost host = new GameObject("image").AddComponent<ImageHost>();
 		host.image = new GamesImage(new Rect(100, 200, 100, 80), url);
 		Engine.Frame(1 / 60f);
 		Assert.Same(picture, FacebookIntegration.imageCache[url]);
@@ -204,6 +209,27 @@ public class ScreensTests
 		Near(new Rect(10, 40, 100, 20), Drawn("row").Rect);
 		Near(new Rect(0, 0, 100, 20), Drawn("after").Rect);
 		Near(new Rect(10, -10, 100, 20), Drawn("last").Rect);
+		box.isScrollable = true;
+		Rect r = box.getRect();
+		Drag(new Vector2(r.x + 50, r.y - 5)); // a finger above the box moves nothing
+		Assert.Equal(30, box.scrollPositionY.y);
+		Drag(new Vector2(r.x + 50, r.yMax - 5)); // one near its bottom scrolls it
+		Assert.Equal(130, box.scrollPositionY.y);
+		box.visible = false; // a hidden box begins no view, so none is ended
+		Engine.Frame(1 / 60f);
+		Near(new Rect(0, 0, 100, 20), Drawn("after").Rect);
+	}
+
+	/// <summary>A finger put down at a GUI point, moved up the screen by 100 and lifted.</summary>
+	static void Drag(Vector2 guiPoint)
+	{
+		Vector2 at = new Vector2(guiPoint.x, Screen.height - guiPoint.y);
+		Engine.SetMouse(at, true);
+		Engine.Frame(1 / 60f);
+		Engine.SetMouse(at + new Vector2(0, 100), true);
+		Engine.Frame(1 / 60f);
+		Engine.SetMouse(at + new Vector2(0, 100), false);
+		Engine.Frame(1 / 60f);
 	}
 
 	[Fact]

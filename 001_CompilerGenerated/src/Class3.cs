@@ -11,6 +11,7 @@ public class GamesImage : MonoBehaviour
 	private bool loaded;
 	private Texture2D frame_texture;
 	private Rect frame_rect;
+	private WWW wwwpics;
 
 	public GamesImage(Rect r, string loc)
 	{
@@ -31,6 +32,8 @@ public class GamesImage : MonoBehaviour
 
 	public virtual void draw()
 	{
+		if (!loaded)
+			fetchImageGame();
 		if (texture != null)
 			GUI.DrawTexture(rect, texture, ScaleMode.StretchToFill, true);
 		GUI.DrawTexture(frame_rect, frame_texture, ScaleMode.StretchToFill, true);
@@ -48,17 +51,21 @@ public class GamesImage : MonoBehaviour
 	public virtual void fetchImageGame()
 	{
 		// Textures are shared through FacebookIntegration.imageCache keyed by URL, so each picture
-		// is downloaded once per URL.
+		// is downloaded once per URL. The download goes on while the game runs: draw asks again
+		// each frame until it is done. A failed one keeps the default texture and is not cached.
 		if (!FacebookIntegration.imageCache.ContainsKey(location))
 		{
-			WWW wwwpics = new WWW(location);
-			while (wwwpics.isDone == false)
+			if (wwwpics == null)
+				wwwpics = new WWW(location);
+			if (wwwpics.isDone == false)
+				return;
+			if (string.IsNullOrEmpty(wwwpics.error))
 			{
+				Texture2D btexture = new Texture2D(50, 50);
+				wwwpics.LoadImageIntoTexture(btexture);
+				texture = btexture;
+				FacebookIntegration.imageCache[location] = btexture;
 			}
-			Texture2D btexture = new Texture2D(50, 50);
-			wwwpics.LoadImageIntoTexture(btexture);
-			texture = btexture;
-			FacebookIntegration.imageCache[location] = btexture;
 		}
 		else
 		{
@@ -254,6 +261,10 @@ public class Globals : MonoBehaviour
 					logros += logro.id + ":";
 			}
 			result += (logros + "|");
+		}
+		else
+		{
+			result += "|";
 		}
 		// The timestamp is written but decodeAppState never reads it; the stars field is read from
 		// index 14.

@@ -34,6 +34,9 @@ public class FacebookIntegration : MonoBehaviour
 	public NoArgCallback reloadGUIGlobalScores;
 
 	private NoArgCallback initCompleted;
+	// Pictures being downloaded, by URL, with the callbacks waiting for each.
+	private Dictionary<string, WWW> downloads = new Dictionary<string, WWW>();
+	private Dictionary<string, TextureLoadedDelegate> waiting = new Dictionary<string, TextureLoadedDelegate>();
 
 	// As the SDK's, the init completes on a later frame (MainMenu sets its callbacks meanwhile).
 	public void init(NoArgCallback callback)
@@ -45,6 +48,11 @@ public class FacebookIntegration : MonoBehaviour
 
 	void Update()
 	{
+		foreach (string url in new List<string>(downloads.Keys))
+		{
+			if (downloads[url].isDone)
+				imageDownloaded(url);
+		}
 		if (initCompleted == null)
 			return;
 		NoArgCallback callback = initCompleted;
@@ -264,19 +272,32 @@ public class FacebookIntegration : MonoBehaviour
 		fetchImage(url, BoxedTextureCallbackAdapter.Adapt(callback));
 	}
 
-	// Downloaded once per URL; a failed download gives a blank texture.
+	// Downloaded once per URL, while the game runs: the callback comes on a later frame. A failed
+	// download gives a blank texture and is not cached, so the next fetch tries again.
 	private void fetchImage(string url, TextureLoadedDelegate callback)
 	{
 		Texture2D texture;
-		if (!imageCache.TryGetValue(url, out texture))
+		if (imageCache.TryGetValue(url, out texture))
 		{
-			WWW www = new WWW(url);
-			while (www.isDone == false)
-			{
-			}
-			texture = new Texture2D(50, 50);
-			if (string.IsNullOrEmpty(www.error))
-				www.LoadImageIntoTexture(texture);
+			callback(texture, url);
+			return;
+		}
+		if (!downloads.ContainsKey(url))
+			downloads[url] = new WWW(url);
+		TextureLoadedDelegate others;
+		waiting[url] = waiting.TryGetValue(url, out others) ? others + callback : callback;
+	}
+
+	private void imageDownloaded(string url)
+	{
+		WWW www = downloads[url];
+		TextureLoadedDelegate callback = waiting[url];
+		downloads.Remove(url);
+		waiting.Remove(url);
+		Texture2D texture = new Texture2D(50, 50);
+		if (string.IsNullOrEmpty(www.error))
+		{
+			www.LoadImageIntoTexture(texture);
 			imageCache[url] = texture;
 		}
 		callback(texture, url);

@@ -113,7 +113,8 @@ public class MainMenu : MonoBehaviour {
 	//videos adsV1
 	private bool show_video_alert = false;
 	private float show_video_alert_time = 0f;
-	private int show_video_alert_count = 2;
+	[NonSerialized]
+	private static int show_video_alert_count = 2;
 	
 	private bool user_image_loaded = false;
 	private bool user_image_loading = false;
@@ -280,6 +281,13 @@ public class MainMenu : MonoBehaviour {
 		facebook.reloadGUIGlobalScores = null;
 		facebook.reloadGUIGlobalScores = this.loadGlobalScores;
 		
+	}
+	
+	// The scene is loaded again on back, replay or exit: the menu it replaces stops hearing clicks.
+	public virtual void OnDestroy()
+	{
+		MenuController.clickedButton -= menButtonClicked;
+		MenuController.clickedAux -= auxClicked;
 	}
 	
 	public virtual void Start()
@@ -888,7 +896,7 @@ public class MainMenu : MonoBehaviour {
 						this.requestgui.FindElement("info1").array_data.RemoveAt(index);
 						this.requestgui.FindElement("icon1").array_data.RemoveAt(index);
 						
-						RemoveAt(FacebookIntegration.requests, index);
+						FacebookIntegration.requests = (FBrequest[]) RemoveAt(FacebookIntegration.requests, index);
 						facebook.LoadAndPreloadFacebookData(false);
 					}
 				}
@@ -2207,7 +2215,9 @@ public class MainMenu : MonoBehaviour {
 					
 					show_video_alert_count = 2;
 				}
-				
+			}
+			else
+			{
 				show_video_alert_count--;
 			}
 		}
@@ -2756,7 +2766,7 @@ public class MainMenu : MonoBehaviour {
 	
 	public static object[] RemoveAt(object[] array, int index)
 	{
-		object[] newArray = new object[array.Length-1];
+		object[] newArray = (object[]) Array.CreateInstance(array.GetType().GetElementType(), array.Length-1);
     	int skipped = 0;
     	for (int i=0; i<array.Length;i++)
     	{

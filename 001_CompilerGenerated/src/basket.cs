@@ -214,6 +214,14 @@ public class basket : MonoBehaviour {
 	}
 
 	public void startGame() {
+		// A game can start without the scene being loaded again (back from the results), so what
+		// Start and the last game's end set is reset here too.
+		new_record_achieved = false;
+		scoregui.FindElement("new_record").visible = false;
+		hasPlayedSound = false;
+		yetToBuyExtraTime = true;
+		endGame = false;
+		points = 0;
 		Levels.first_success = false;
 		CoinRandom.coins_random = 0;
 		last_coins = 0;
@@ -408,7 +416,9 @@ public class basket : MonoBehaviour {
 					Globals.coins += last_coins;
 					// save the star result
 					if( Globals.game_mode == GAMEMODE.LEVELS && Levels.current_level_stars > 0 ) {
-						PlayerPrefs.SetInt("StarsLevel_"+Levels.current_level, Levels.current_level_stars);
+						if( Levels.current_level_stars > PlayerPrefs.GetInt("StarsLevel_"+Levels.current_level,0) ) {
+							PlayerPrefs.SetInt("StarsLevel_"+Levels.current_level, Levels.current_level_stars);
+						}
 						int old_result = PlayerPrefs.GetInt("PointsLevel_"+Levels.current_level,0);
 						if( points > old_result ) {
 							PlayerPrefs.SetInt("PointsLevel_"+Levels.current_level, points);

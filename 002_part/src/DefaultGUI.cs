@@ -179,7 +179,8 @@ public class DefaultGUI : MonoBehaviour
 				scrolling = false;
 			}
 			go.draw ();
-			if(go.type == GUIObjectType.VerticalScrollBox)
+			// A box that is hidden, faded out or drawn in a fixed colour began no view.
+			if(go.type == GUIObjectType.VerticalScrollBox && go.visible && !go.draw_in_color)
 			{
 				scrolling = true;
 				parent_id = go.name;
@@ -539,7 +540,7 @@ public class DefaultGUI : MonoBehaviour
 		private float fade_time_total;
 		private float fade_delay;
 
-		private bool draw_in_color = false;
+		internal bool draw_in_color = false;
 		private Color col;
 
 		public float percentWidth = 1;
@@ -612,7 +613,8 @@ public class DefaultGUI : MonoBehaviour
 					// RotateAroundPivot accumulates into GUI.matrix, which is reset to identity at
 					// the end of draw.
 					GUIUtility.RotateAroundPivot(refreshRotation, center);
-					refreshRotation+=Time.deltaTime*rotation;
+					if(Event.current.type == EventType.Repaint)
+						refreshRotation+=Time.deltaTime*rotation;
 				}
 			}
 			
@@ -794,9 +796,9 @@ public class DefaultGUI : MonoBehaviour
 					{
 						if( Input.mousePosition.x < rect.x+rect.width )
 						{
-							if( Input.mousePosition.y > rect.y )
+							if( Screen.height-Input.mousePosition.y > rect.y )
 							{
-								if( Input.mousePosition.y < rect.y+rect.yMax )
+								if( Screen.height-Input.mousePosition.y < rect.y+rect.height )
 								{
 									scrolling = true;
 									scrollStart = Input.mousePosition.y-scrollPositionY.y;

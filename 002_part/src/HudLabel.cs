@@ -49,9 +49,9 @@ public class HudLabel : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		if (active) {
-			// Dividing by timeScale gives real time, matching the tween that ignores time scale;
-			// alpha ends near 1 - 0.75*1.2 = 0.1.
-			color.a -= 0.75f * Time.deltaTime / Time.timeScale;
+			// Real time, matching the tween that ignores time scale (also while paused); alpha ends
+			// near 1 - 0.75*1.2 = 0.1.
+			color.a -= 0.75f * Time.unscaledDeltaTime;
 		}
 	}
 

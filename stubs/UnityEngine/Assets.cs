@@ -6,6 +6,7 @@ using System.Net.Http;
 using System.Net.Security;
 using System.Text;
 using System.Text.Json;
+using System.Threading.Tasks;
 
 namespace UnityEngine
 {
@@ -29,27 +30,37 @@ namespace UnityEngine
 		}
 	}
 
+	// The download runs beside the frames, as the engine's does. It is never done in the frame that started it;
+	// from the next frame on it counts as done once the answer is in (waited for, so that runs repeat).
 	public class WWW
 	{
+		readonly Task download;
+		readonly int startFrame = Time.frameCount;
+		string failure;
+		byte[] data = new byte[0];
+
 		public WWW(string url)
 		{
-			try
+			download = Task.Run(delegate
 			{
-				// The game server stand-in's own certificate is trusted, as the phone trusts the real hosts'.
-				var handler = new HttpClientHandler { ServerCertificateCustomValidationCallback = (m, c, chain, e) => e == SslPolicyErrors.None || GameServer.Issued(c) };
-				using (var client = new HttpClient(handler) { Timeout = TimeSpan.FromSeconds(20) })
-				using (HttpResponseMessage response = client.GetAsync(url).GetAwaiter().GetResult())
+				try
 				{
-					if (response.IsSuccessStatusCode) bytes = response.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
-					else error = (int)response.StatusCode + " " + response.ReasonPhrase;
+					// The game server stand-in's own certificate is trusted, as the phone trusts the real hosts'.
+					var handler = new HttpClientHandler { ServerCertificateCustomValidationCallback = (m, c, chain, e) => e == SslPolicyErrors.None || GameServer.Issued(c) };
+					using (var client = new HttpClient(handler) { Timeout = TimeSpan.FromSeconds(20) })
+					using (HttpResponseMessage response = client.GetAsync(url).GetAwaiter().GetResult())
+					{
+						if (response.IsSuccessStatusCode) data = response.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
+						else failure = (int)response.StatusCode + " " + response.ReasonPhrase;
+					}
 				}
-			}
-			catch (Exception e) { error = e.Message; }
+				catch (Exception e) { failure = e.Message; }
+			});
 		}
 
-		public bool isDone { get { return true; } }
-		public string error { get; private set; }
-		public byte[] bytes { get; private set; } = new byte[0];
+		public bool isDone { get { if (Time.frameCount == startFrame) return false; download.Wait(); return true; } }
+		public string error { get { download.Wait(); return failure; } }
+		public byte[] bytes { get { download.Wait(); return data; } }
 		public void LoadImageIntoTexture(Texture2D tex) { if (error == null) tex.LoadImage(bytes); }
 	}
 

@@ -149,6 +149,8 @@ namespace UnityEngine
 	{
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
+		public static float unscaledDeltaTime { get; private set; }
+		internal static int frameCount;
 		public static float realtimeSinceStartup { get; private set; }
 		public static float timeSinceLevelLoad { get; internal set; }
 		public static float timeScale { get; set; } = 1;
@@ -157,13 +159,15 @@ namespace UnityEngine
 		internal static void Advance(float dt)
 		{
 			realtimeSinceStartup += dt;
+			unscaledDeltaTime = dt;
+			frameCount++;
 			deltaTime = dt * timeScale;
 			time += deltaTime;
 			timeSinceLevelLoad += deltaTime;
 		}
 		internal static void Reset()
 		{
-			time = deltaTime = realtimeSinceStartup = timeSinceLevelLoad = 0;
+			time = deltaTime = unscaledDeltaTime = realtimeSinceStartup = timeSinceLevelLoad = 0;
 			timeScale = 1;
 			fixedDeltaTime = 0.02f;
 		}

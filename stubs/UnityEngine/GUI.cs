@@ -1,4 +1,4 @@
-// Plain stand-in of the Unity engine: immediate-mode GUI (GUI, GUIUtility, GUIStyle, GUISkin); draws are recorded in Engine.Drawn.
+// Plain stand-in of the Unity engine: immediate-mode GUI (GUI, GUIUtility, GUIStyle, GUISkin, Event); draws are recorded in Engine.Drawn.
 using System;
 using System.Collections.Generic;
 
@@ -6,6 +6,14 @@ namespace UnityEngine
 {
 	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 	public enum ScaleMode { StretchToFill }
+	public enum EventType { Repaint }
+
+	// OnGUI is called once a frame here, for the frame's repaint (clicks are handled in that same call).
+	public class Event
+	{
+		public static Event current { get; } = new Event();
+		public EventType type { get { return EventType.Repaint; } }
+	}
 
 	public class Font : Object { }
 

@@ -151,7 +151,7 @@ namespace UnityEngine
 		internal override void Kill()
 		{
 			base.Kill();
-			foreach (Component c in components) c.destroyed = true;
+			foreach (Component c in components) { c.destroyed = true; Component.Destroyed(c); }
 			foreach (Transform child in transform.children.ToArray()) child.gameObject.Kill();
 			transform.parentT?.children.Remove(transform);
 		}
@@ -195,7 +195,9 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
 
 		internal virtual void OnCloned() { }
-		internal override void Kill() { base.Kill(); gameObject?.components.Remove(this); }
+		internal override void Kill() { base.Kill(); Destroyed(this); gameObject?.components.Remove(this); }
+		// As the engine, a script that was awoken hears of its end.
+		internal static void Destroyed(Component c) { if (c is MonoBehaviour b && b.awoken) Engine.Call(b, "OnDestroy", null); }
 	}
 
 	public class Transform : Component
