@@ -101,14 +101,14 @@ public class ScreensTests
 	}
 
 	[Fact]
-	public void GamesImageDownloadedOnceDrawnInFrameAndClicked()
+	public async Task GamesImageDownloadedOnceDrawnInFrameAndClicked()
 	{
 		Host.Start();
 		string url = "http://www.promo-server.example/images/banners/banner1.png";
 		ImageHost host = new GameObject("image").AddComponent<ImageHost>();
 		Task<GamesImage> made = Task.Run(() => new GamesImage(new Rect(0, 0, 10, 10), url));
-		Assert.True(made.Wait(5000), "the game stopped for the download");
-		host.image = made.Result;
+		Assert.True(made == await Task.WhenAny(made, Task.Delay(5000)), "the game stopped for the download");
+		host.image = await made;
 		Assert.False(FacebookIntegration.imageCache.ContainsKey(url)); // downloaded while the frames go on
 		Engine.Frame(1 / 60f);
 		Texture2D picture = FacebookIntegration.imageCache[url];
