@@ -812,9 +812,9 @@ public class DefaultGUI : MonoBehaviour
 				{
 					if(Input.GetMouseButton(0))
 					{
-						float old_x = scrollPositionY.y;
+						float old_y = scrollPositionY.y;
 						scrollPositionY.y = Input.mousePosition.y-scrollStart;
-						scroll_speed = (scrollPositionY.y-old_x) / Time.deltaTime;
+						scroll_speed = (scrollPositionY.y-old_y) / Time.deltaTime;
 					}
 					else
 					{

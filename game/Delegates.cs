@@ -5,7 +5,7 @@ public delegate void NoArgCallback();
 
 public delegate void FacebookResultCallback(FBResult result);
 
-public delegate void TextureResultSource(Texture2D texture);
+public delegate void TextureCallback(Texture2D texture);
 
 public delegate object TextureLoadedCallback(object texture, object url);
 

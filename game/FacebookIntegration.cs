@@ -262,7 +262,7 @@ public class FacebookIntegration : MonoBehaviour
 		}, form);
 	}
 
-	public void fetchImageGame(string url, TextureResultSource callback)
+	public void fetchImageGame(string url, TextureCallback callback)
 	{
 		fetchImage(url, TextureCallbackAdapter.Adapt(callback));
 	}

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules the jobs rest on, grouped by part.</summary>
+/// <summary>The rules play rests on, grouped by part.</summary>
 public class GameRulesTests
 {
 	static basket Basket() { return Scene.Basket.GetComponent<basket>(); }

@@ -7,7 +7,7 @@ namespace CompilerGenerated
 	[Serializable]
 	sealed class TextureCallbackAdapter
 	{
-		public TextureCallbackAdapter(TextureResultSource from)
+		public TextureCallbackAdapter(TextureCallback from)
 		{
 			Target = from;
 		}
@@ -17,11 +17,11 @@ namespace CompilerGenerated
 			Target(arg0);
 		}
 		
-		public static TextureLoadedDelegate Adapt(TextureResultSource from)
+		public static TextureLoadedDelegate Adapt(TextureCallback from)
 		{
 			return new TextureLoadedDelegate(new TextureCallbackAdapter(from).Invoke);
 		}
 		
-		protected TextureResultSource Target;
+		protected TextureCallback Target;
 	}
 }

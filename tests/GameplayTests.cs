@@ -2,8 +2,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>One short test a job, through the game as the example runs it.</summary>
-public class JobTests
+/// <summary>The game modes and screens played through, as the example runs the game.</summary>
+public class GameplayTests
 {
 	[Fact]
 	public void StartShowsMenuWithSavedCoins()
