@@ -148,7 +148,7 @@ public class BasketballController : MonoBehaviour
         {
             float deltaDistance = (Globals.getPower(Globals.FREE_THROW) as PowerUpFreeThrow).getDeltaDistance();
 
-            pos = new Vector3((float)(-254 + deltaDistance), (float)45, (float)0);
+            pos = new Vector3(-254 + deltaDistance, 45, 0);
             isSpawnPosRandom = false;
         }
         Vector2 randomPos = default(Vector2);
@@ -173,19 +173,19 @@ public class BasketballController : MonoBehaviour
             switch (round_num)
             {
                 case 0:
-                    pos = new Vector3((float)(-370), (float)45, (float)210);
+                    pos = new Vector3(-370, 45, 210);
                     break;
                 case 1:
-                    pos = new Vector3((float)(-196), (float)45, (float)140);
+                    pos = new Vector3(-196, 45, 140);
                     break;
                 case 2:
-                    pos = new Vector3((float)(-150), (float)45, (float)0);
+                    pos = new Vector3(-150, 45, 0);
                     break;
                 case 3:
-                    pos = new Vector3((float)(-196), (float)45, (float)(-140));
+                    pos = new Vector3(-196, 45, -140);
                     break;
                 case 4:
-                    pos = new Vector3((float)(-370), (float)45, (float)(-210));
+                    pos = new Vector3(-370, 45, -210);
                     break;
             }
         }
@@ -214,7 +214,7 @@ public class BasketballController : MonoBehaviour
                 // Taking the absolute value of y keeps every spawn on the same side. The x
                 // coordinate is -370 + |y|, so it is never below -370.
                 randomPos.y = Mathf.Abs(randomPos.y);
-                pos = new Vector3(-370 + randomPos.y, (float)45, randomPos.x);
+                pos = new Vector3(-370 + randomPos.y, 45, randomPos.x);
             }
 
             // The spot is worth 3 if it is farther than 210, or if it is both wide (|x| >= 200)
@@ -270,7 +270,7 @@ public class BasketballController : MonoBehaviour
         // The power bar is emptied only on the first attempt. After that, it keeps showing the
         // last throw.
         if (Globals.intentos == 0)
-            powerbar.setRectHeightBottom((float)0);
+            powerbar.setRectHeightBottom(0);
         if (firstBall)
         {
             cam.gameObject.transform.position = pos;
@@ -348,7 +348,7 @@ public class BasketballController : MonoBehaviour
                 this.base_points_gui.setTextColor(Color.white);
             }
             base_points_gui.visible = true;
-            base_points_gui.text = RuntimeServices.op_Addition((object)pp, "p");
+            base_points_gui.text = RuntimeServices.op_Addition(pp, "p");
         }
     }
 
@@ -356,7 +356,7 @@ public class BasketballController : MonoBehaviour
     {
         // The swipe length is measured in screen heights per second. For example, half a screen in
         // 0.25 s gives 2.
-        distscreen = Vector2.Distance(this.ini, this.fin) / (0 + Screen.height);
+        distscreen = Vector2.Distance(this.ini, this.fin) / Screen.height;
         float dif_time = Time.realtimeSinceStartup - this.time_ini;
         float speed_shoot = distscreen / dif_time;
         // This maps swipe rate to a speed factor. A rate of 0.5 gives 0.97, and 2 gives about
@@ -505,12 +505,12 @@ public class BasketballController : MonoBehaviour
                     // This shrinks the horizontal offset from the screen centre. For example, on a
                     // 1000-pixel-wide screen, x=700 at 0.7 gives 640. A 3-point ball adds
                     // precision_multiplier2, and a 1-point ball subtracts it.
-                    this.fin.x = (float)(Screen.width / 2 + (this.fin.x - Screen.width / 2) * (precision_multiplier + (this.points - 2) * precision_multiplier2));
+                    this.fin.x = Screen.width / 2 + (this.fin.x - Screen.width / 2) * (precision_multiplier + (this.points - 2) * precision_multiplier2);
                     this.direction_percent = Mathf.Abs(this.fin.x - Screen.width / 2) / (Screen.width / 2);
-                    Vector3 drop_pos = cam.ScreenToWorldPoint(new Vector3((float)ini.x, (float)ini.y, getDistanceToCam(transform.position)));
-                    Vector3 aux2 = cam.ScreenToWorldPoint(new Vector3((float)fin.x, (float)fin.y, getDistanceToCam(canasta.transform.position)));
+                    Vector3 drop_pos = cam.ScreenToWorldPoint(new Vector3(ini.x, ini.y, getDistanceToCam(transform.position)));
+                    Vector3 aux2 = cam.ScreenToWorldPoint(new Vector3(fin.x, fin.y, getDistanceToCam(canasta.transform.position)));
 
-                    aux2.y = canasta.transform.position.y + 0;
+                    aux2.y = canasta.transform.position.y;
                     this.time_fin = Time.realtimeSinceStartup;
                     float dist = Vector2.Distance(new Vector2(transform.position.x, transform.position.z), new Vector2(canasta.transform.position.x, canasta.transform.position.z));
                     float speed = calculateSpeed();
@@ -526,7 +526,7 @@ public class BasketballController : MonoBehaviour
                     // This solves start + v*t + (g/2)*t² = basket + 10 for v at t = min_high.
                     // Gravity is negative, so its term adds lift. The horizontal speed is
                     // dist/min_high, which gives the same arrival time.
-                    float speed_high = ((float)(-(gravity / 2) * min_high * min_high + high_of_basket - start_high)) / min_high;
+                    float speed_high = (-(gravity / 2) * min_high * min_high + high_of_basket - start_high) / min_high;
                     speed_high *= speed;
                     float dir_hor = Mathf.Atan2(aux2.x - drop_pos.x, aux2.z - drop_pos.z);
                     this.rigidbody.velocity = new Vector3(time_air * Mathf.Sin(dir_hor), speed_high, time_air * Mathf.Cos(dir_hor));
@@ -535,7 +535,7 @@ public class BasketballController : MonoBehaviour
                     }
                     else
                         this.rigidbody.velocity = this.rigidbody.velocity * 0.7f;
-                    this.rigidbody.angularVelocity = new Vector3((float)0, (float)0, (float)10);
+                    this.rigidbody.angularVelocity = new Vector3(0, 0, 10);
                     this.state = 2;
                     Globals.intentos++;
                     // A value of -1 means unlimited balls. The count never goes below 0.

@@ -16,10 +16,9 @@ public class Coin : MonoBehaviour
 		gobj = this.gameObject;
 		default_pos = transform.position;
 		default_rot = transform.rotation;
-		var alpha_0 = 0;
-		var color_2 = gobj.renderer.material.color;
-		color_2.a = alpha_0;
-		gobj.renderer.material.color = color_2;
+		var color = gobj.renderer.material.color;
+		color.a = 0;
+		gobj.renderer.material.color = color;
 	}
 	
 	public virtual void  Update (){
@@ -30,10 +29,9 @@ public class Coin : MonoBehaviour
 		
 		// Alpha zero marks the coin as idle; a coin still fading in a 3 second tween is ignored.
 		if (gobj.renderer.material.color.a == 0) {
-			var alpha_0 = 1;
-			var color_2 = gobj.renderer.material.color;
-			color_2.a = alpha_0;
-			gobj.renderer.material.color = color_2;
+			var color = gobj.renderer.material.color;
+			color.a = 1;
+			gobj.renderer.material.color = color;
 			
 			// Restores the start pose so each collect animation begins from the same spot.
 			gobj.transform.position = default_pos;

@@ -12,20 +12,11 @@ public class CoinRampage : MonoBehaviour
 		ready = true;
 		// Spawns at a random point inside a fixed box: x in -370..-279, y in 20..119, z in
 		// -80..79.
-		var x_0 = UnityEngine.Random.Range(-370, -280);
-		var position_1 = transform.position;
-		position_1.x = x_0;
-		transform.position = position_1;
-		
-		var y_4 = UnityEngine.Random.Range(20, 120);
-		var position_5 = transform.position;
-		position_5.y = y_4;
-		transform.position = position_5;
-		
-		var z_8 = UnityEngine.Random.Range(-80, 80);
-		var position_9 = transform.position;
-		position_9.z = z_8;
-		transform.position = position_9;
+		var position = transform.position;
+		position.x = UnityEngine.Random.Range(-370, -280);
+		position.y = UnityEngine.Random.Range(20, 120);
+		position.z = UnityEngine.Random.Range(-80, 80);
+		transform.position = position;
 		
 		this.transform.Rotate(0, UnityEngine.Random.Range(0, 180), 0);
 	}

@@ -19,10 +19,9 @@ public class CoinRandom : MonoBehaviour
 		time_last = Time.time + 1;
 		ready = false;
 		
-		var alpha_0 = 0;
-		var color_2 = this.renderer.material.color;
-		color_2.a = alpha_0;
-		this.renderer.material.color = color_2;
+		var color = this.renderer.material.color;
+		color.a = 0;
+		this.renderer.material.color = color;
 		
 		default_pos = transform.position;
 		default_rot = transform.rotation;
@@ -40,22 +39,16 @@ public class CoinRandom : MonoBehaviour
 				transform.position = (default_pos);
 				transform.rotation = (default_rot);
 				
-				var alpha_5 = 1;
-				var color_7 = this.renderer.material.color;
-				color_7.a = alpha_5;
-				this.renderer.material.color = color_7;
+				var color = this.renderer.material.color;
+				color.a = 1;
+				this.renderer.material.color = color;
 				
 				// Picks a random side, then a magnitude of 12..31, giving z in -31..-12 or 12..31
 				// and never near zero.
-				var z_9 = (UnityEngine.Random.Range(0, 2) * 2 - 1) * UnityEngine.Random.Range(12, 32);
-				var position_10 = transform.position;
-				position_10.z = z_9;
-				transform.position = position_10;
-				
-				var y_13 = UnityEngine.Random.Range(75, 100);
-				var position_14 = transform.position;
-				position_14.y = y_13;
-				transform.position = position_14;
+				var position = transform.position;
+				position.z = (UnityEngine.Random.Range(0, 2) * 2 - 1) * UnityEngine.Random.Range(12, 32);
+				position.y = UnityEngine.Random.Range(75, 100);
+				transform.position = position;
 				this.time_last = Time.time;
 				this.ready = true;
 			}
@@ -65,10 +58,9 @@ public class CoinRandom : MonoBehaviour
 			this.transform.Rotate(0, 1, 0);
 			if (Time.time - this.time_last >
 					5) { //Desapareces
-				var alpha_17 = 0;
-				var color_19 = this.renderer.material.color;
-				color_19.a = alpha_17;
-				this.renderer.material.color = color_19;
+				var color = this.renderer.material.color;
+				color.a = 0;
+				this.renderer.material.color = color;
 				
 				// Adds 0..2 extra seconds, so the next appearance comes 4 to 6 seconds after
 				// vanishing.
@@ -81,9 +73,9 @@ public class CoinRandom : MonoBehaviour
 				// (hidden) and t=0.35 gives 1.
 				var t = Time.time - this.time_last - 4;
 				var a = Mathf.Floor(t * 10) % 2;
-				var color_24 = this.renderer.material.color;
-				color_24.a = a;
-				this.renderer.material.color = color_24;
+				var color = this.renderer.material.color;
+				color.a = a;
+				this.renderer.material.color = color;
 			}
 		}
 		}

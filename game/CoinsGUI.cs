@@ -17,24 +17,23 @@ public class CoinsGUI : MonoBehaviour
 	
 	public virtual void  Start ()
 	{
-		var width_0 = Screen.width * 0.7f;
+		var width = Screen.width * 0.7f;
 		// Button height scales from a 1024-pixel-tall layout, e.g. 143 px at 1024 and 286 px at
 		// 2048.
-		var height_1 = 143f * Screen.height / 1024;
+		var height = 143f * Screen.height / 1024;
 	
-		this.rect_1 = new Rect(Screen.width / 2 - width_0 / 2, Screen.height * 0.2f, width_0, height_1);
+		this.rect_1 = new Rect(Screen.width / 2 - width / 2, Screen.height * 0.2f, width, height);
 		
 		this.rect_2 = this.rect_1;
 		// Each pack button sits one height plus a scaled 40-pixel gap under the previous one.
-		this.rect_2.y += height_1 + 40 * Screen.height / 1024;
+		this.rect_2.y += height + 40 * Screen.height / 1024;
 		
 		this.rect_3 = this.rect_2;
-		this.rect_3.y += height_1 + 40 * Screen.height / 1024;
+		this.rect_3.y += height + 40 * Screen.height / 1024;
 		
-		var width_2 = Screen.width * 0.08f;
-		var height_3 = Screen.width * 0.08f;
+		var back_size = Screen.width * 0.08f;
 		// Square back button in the bottom-left corner with a 3-pixel margin.
-		this.rect_back = new Rect(3, Screen.height - 3 - height_3, width_2, height_3);
+		this.rect_back = new Rect(3, Screen.height - 3 - back_size, back_size, back_size);
 	}
 	
 	public virtual void  OnGUI (){
@@ -45,11 +44,11 @@ public class CoinsGUI : MonoBehaviour
 			GUI.skin = this.skin;
 			
 			GUI.Box(rect_1, string.Empty);
-			var product_0 = inApp.getProductForId(mobileIntegration.INAPP_COINS1);
+			var product = inApp.getProductForId(mobileIntegration.INAPP_COINS1);
 			string text_1 = null;
 			// With no store product loaded, a fixed fallback price is shown and the button does
 			// nothing.
-			if (product_0 != null)
+			if (product != null)
 				text_1 = "2000 Coins\n" +
 																				"(" +
 						((inApp.getProductForId(mobileIntegration.INAPP_COINS1).price_formatted)) +
@@ -57,38 +56,38 @@ public class CoinsGUI : MonoBehaviour
 			else
 				text_1 = "2000 Coins (0.89€)";
 			// Purchase starts only when the store product list and this product both exist.
-			if(GUI.Button(rect_1, text_1 ) && inApp.products != null && product_0 != null)
+			if(GUI.Button(rect_1, text_1 ) && inApp.products != null && product != null)
 				{
 				mobileIntegration.startPurchaseInApp(inApp.getProductForId(mobileIntegration.INAPP_COINS1).id);
 				}
 				
 				
 			GUI.Box(rect_2, string.Empty);
-			product_0 = inApp.getProductForId(mobileIntegration.INAPP_COINS2);
+			product = inApp.getProductForId(mobileIntegration.INAPP_COINS2);
 			string text_2 = null;
-			if (product_0 != null)
+			if (product != null)
 				text_2 = "5000 Coins\n" +
 																				"(" +
 						((inApp.getProductForId(mobileIntegration.INAPP_COINS2).price_formatted)) +
 						")";
 			else
 				text_2 = "5000 Coins (1.79€)";
-			if(GUI.Button(rect_2, text_2 ) && inApp.products != null && product_0 != null)
+			if(GUI.Button(rect_2, text_2 ) && inApp.products != null && product != null)
 				{
 				mobileIntegration.startPurchaseInApp(inApp.getProductForId(mobileIntegration.INAPP_COINS2).id);
 				}
 				
 			GUI.Box(rect_3, string.Empty);
-			product_0 = inApp.getProductForId(mobileIntegration.INAPP_COINS3);
+			product = inApp.getProductForId(mobileIntegration.INAPP_COINS3);
 			string text_3 = null;
-			if (product_0 != null)
+			if (product != null)
 				text_3 = "8000 Coins\n" +
 																				"(" +
 						((inApp.getProductForId(mobileIntegration.INAPP_COINS3).price_formatted)) +
 						")";
 			else
 				text_3 = "8000 Coins (2.69€)";
-			if(GUI.Button(rect_3, text_3 ) && inApp.products != null && product_0 != null)
+			if(GUI.Button(rect_3, text_3 ) && inApp.products != null && product != null)
 				{
 				mobileIntegration.startPurchaseInApp(inApp.getProductForId(mobileIntegration.INAPP_COINS3).id);
 				}

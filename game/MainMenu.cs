@@ -42,7 +42,7 @@ public class MainMenu : MonoBehaviour {
 	
 	private DefaultGUI.GUIObject[] power_buttons;
 	private DefaultGUI.GUIObject[] power_price_labels;
-	private System.Object ball_object;
+	private UnityEngine.Object ball_object;
 	
 	
 	private PowerUp powerToUnlock = null;
@@ -225,7 +225,7 @@ public class MainMenu : MonoBehaviour {
 		
 		this.ball_object = Resources.Load("ball");
 		
-		float aspectRatio = ((float)Screen.width + 0) / ((float)Screen.height + 0);
+		float aspectRatio = (float)Screen.width / Screen.height;
 		
 		this.header.FindElement("background").percentHeight = ((aspectRatio < 0.8f)?1.12f:1.0f);
 
@@ -539,39 +539,39 @@ public class MainMenu : MonoBehaviour {
 				}
 				else if(parent_name == "GUIPowerSelection")
 				{
-					object p = null;
+					PowerUp p = null;
 					
 					if(var == "backbut")
 						this.goToScene(STATE.MENU);
 					else if(var == "btn1")
 					{
 						p = Globals.getPower(Globals.BONUS);
-						this.processPowerButtonPressed((PowerUp)p);
+						this.processPowerButtonPressed(p);
 					}
 					else if(var == "btn2")
 					{
 						p = Globals.getPower(Globals.EXTRA);
-						this.processPowerButtonPressed((PowerUp)p);
+						this.processPowerButtonPressed(p);
 					}
 					else if(var == "btn3")
 					{
 						p = Globals.getPower(Globals.FREE_THROW);
-						this.processPowerButtonPressed((PowerUp)p);
+						this.processPowerButtonPressed(p);
 					}
 					else if(var == "btn4")
 					{
 						p = Globals.getPower(Globals.PRECISION);
-						this.processPowerButtonPressed((PowerUp)p);
+						this.processPowerButtonPressed(p);
 					}
 					else if(var == "btn5")
 					{
 						p = Globals.getPower(Globals.BULLET_TIME);
-						this.processPowerButtonPressed((PowerUp)p);
+						this.processPowerButtonPressed(p);
 					}
 					else if(var == "btn6")
 					{
 						p = Globals.getPower(Globals.RAMPAGE);
-						this.processPowerButtonPressed((PowerUp)p);
+						this.processPowerButtonPressed(p);
 					}
 					else if(var == "playbut")
 					{
@@ -1003,16 +1003,16 @@ public class MainMenu : MonoBehaviour {
 		
 		for (int i = 0; i < FacebookIntegration.scores.Length; i++)
 		{
-			FBprofile fbp_temp2 = FacebookIntegration.scores[i];
-			if (fbp_temp2 == null || fbp_temp2.score == null)
+			FBprofile friend = FacebookIntegration.scores[i];
+			if (friend == null || friend.score == null)
 				continue;
 				
-			int n_temp2 = UnityBuiltins.parseInt(cleanNumber(fbp_temp2.score));
+			int friend_score = UnityBuiltins.parseInt(cleanNumber(friend.score));
 			
-			if (nextMax < n_temp2 && last_max > n_temp2)
+			if (nextMax < friend_score && last_max > friend_score)
 			{
 				ind_max = i;
-				last_max = n_temp2;
+				last_max = friend_score;
 			}
 			
 		}
@@ -1666,19 +1666,19 @@ public class MainMenu : MonoBehaviour {
 			friend_imagegui.percentWidth = friend_bggui.getRect().width * 0.98f/img.width;
 			friend_imagegui.percentHeight = friend_imagegui.percentWidth;
 		}
-		IDictionary m_temp4 = new Hashtable();
-		((IDictionary) m_temp4)["from"] = -146;
-		((IDictionary) m_temp4)["to"] = 11;
+		Hashtable args = new Hashtable();
+		args["from"] = -146;
+		args["to"] = 11;
 		
-		((IDictionary) m_temp4)["easetype"] = iTween.EaseType.easeOutExpo;
-		((IDictionary) m_temp4)["onupdatetarget"] = this.gameObject;
-		((IDictionary) m_temp4)["ignoretimescale"] = true;
+		args["easetype"] = iTween.EaseType.easeOutExpo;
+		args["onupdatetarget"] = this.gameObject;
+		args["ignoretimescale"] = true;
 		
-		((IDictionary) m_temp4)["onupdate"] = "onUpdateOffXFriend";
-		((IDictionary) m_temp4)["time"] = 0.65f;
-		((IDictionary) m_temp4)["oncompletetarget"] = this.gameObject;
-		((IDictionary) m_temp4)["oncomplete"] = "onCompleteOffXInFriend";
-		iTween.ValueTo(this.gameObject,((IDictionary) m_temp4));
+		args["onupdate"] = "onUpdateOffXFriend";
+		args["time"] = 0.65f;
+		args["oncompletetarget"] = this.gameObject;
+		args["oncomplete"] = "onCompleteOffXInFriend";
+		iTween.ValueTo(this.gameObject, args);
 	}
 	
 	public virtual void updateFriendGUI(int n)
@@ -1689,18 +1689,18 @@ public class MainMenu : MonoBehaviour {
 			{
 				b_transitioning = true;
 				
-				IDictionary m_temp4 = new Hashtable();
-				((IDictionary) m_temp4)["from"] = 11;
-				((IDictionary) m_temp4)["to"] = -146;
-				((IDictionary) m_temp4)["onupdatetarget"] = this.gameObject;
-				((IDictionary) m_temp4)["onupdate"] = "onUpdateOffXFriend";
-				((IDictionary) m_temp4)["time"] = 0.65f;
-				((IDictionary) m_temp4)["easetype"] = iTween.EaseType.easeOutExpo;
-				((IDictionary) m_temp4)["ignoretimescale"] = true;
+				Hashtable args = new Hashtable();
+				args["from"] = 11;
+				args["to"] = -146;
+				args["onupdatetarget"] = this.gameObject;
+				args["onupdate"] = "onUpdateOffXFriend";
+				args["time"] = 0.65f;
+				args["easetype"] = iTween.EaseType.easeOutExpo;
+				args["ignoretimescale"] = true;
 				
-				((IDictionary) m_temp4)["oncompletetarget"] = this.gameObject;
-				((IDictionary) m_temp4)["oncomplete"] = "onCompleteOffXOutFriend";
-			  	iTween.ValueTo(this.gameObject,((IDictionary) m_temp4));
+				args["oncompletetarget"] = this.gameObject;
+				args["oncomplete"] = "onCompleteOffXOutFriend";
+			  	iTween.ValueTo(this.gameObject, args);
 			}
 		
 		}
@@ -1720,19 +1720,19 @@ public class MainMenu : MonoBehaviour {
 			{
 				b_transitioning = true;
 				
-				IDictionary m_temp4 = new Hashtable();
-				((IDictionary) m_temp4)["from"] = -146;
-				((IDictionary) m_temp4)["to"] = 11;
-				((IDictionary) m_temp4)["onupdatetarget"] = this.gameObject;
-				((IDictionary) m_temp4)["onupdate"] = "onUpdateOffXFriend";
-				((IDictionary) m_temp4)["time"] = 0.65f;
-				((IDictionary) m_temp4)["easetype"] = iTween.EaseType.easeOutExpo;
-				((IDictionary) m_temp4)["oncompletetarget"] = this.gameObject;
-				((IDictionary) m_temp4)["ignoretimescale"] = true;
-				((IDictionary) m_temp4)["oncomplete"] = "onCompleteOffXInFriend";
+				Hashtable args = new Hashtable();
+				args["from"] = -146;
+				args["to"] = 11;
+				args["onupdatetarget"] = this.gameObject;
+				args["onupdate"] = "onUpdateOffXFriend";
+				args["time"] = 0.65f;
+				args["easetype"] = iTween.EaseType.easeOutExpo;
+				args["oncompletetarget"] = this.gameObject;
+				args["ignoretimescale"] = true;
+				args["oncomplete"] = "onCompleteOffXInFriend";
 				
 				
-				iTween.ValueTo(this.gameObject,((IDictionary) m_temp4));
+				iTween.ValueTo(this.gameObject, args);
 			}
 		}
 		else
@@ -1741,19 +1741,19 @@ public class MainMenu : MonoBehaviour {
 			{
 				b_transitioning = true;
 				
-				IDictionary m_temp4 = new Hashtable();
-				((IDictionary) m_temp4)["from"] = 11;
-				((IDictionary) m_temp4)["to"] = -146;
-				((IDictionary) m_temp4)["onupdatetarget"] = this.gameObject;
-				((IDictionary) m_temp4)["onupdate"] = "onUpdateOffXFriend";
-				((IDictionary) m_temp4)["time"] = 0.6f;
-				((IDictionary) m_temp4)["easetype"] = iTween.EaseType.easeOutExpo;
-				((IDictionary) m_temp4)["oncompletetarget"] = this.gameObject;
-				((IDictionary) m_temp4)["oncompleteparams"] = n;
-				((IDictionary) m_temp4)["ignoretimescale"] = true;
-				((IDictionary) m_temp4)["oncomplete"] = "showFriendAndChangeData";
+				Hashtable args = new Hashtable();
+				args["from"] = 11;
+				args["to"] = -146;
+				args["onupdatetarget"] = this.gameObject;
+				args["onupdate"] = "onUpdateOffXFriend";
+				args["time"] = 0.6f;
+				args["easetype"] = iTween.EaseType.easeOutExpo;
+				args["oncompletetarget"] = this.gameObject;
+				args["oncompleteparams"] = n;
+				args["ignoretimescale"] = true;
+				args["oncomplete"] = "showFriendAndChangeData";
 				
-				iTween.ValueTo(this.gameObject,((IDictionary) m_temp4));
+				iTween.ValueTo(this.gameObject, args);
 			}
 		}
 		
@@ -1854,9 +1854,9 @@ public class MainMenu : MonoBehaviour {
 				"Next level (" + (p.getLevel()+1) + ") : x" + ((PowerUpBonusScore)p).getScoreBaseIn(1 + p.getLevel()) + " base score." :
 				"Current level (" + p.getMaxLevel() + ") : x" + ((PowerUpBonusScore)p).getScoreBaseIn(p.getLevel()) + " base score."	) )
 				: (id == Globals.FREE_THROW ? (p.getLevel() == 0 ? "Shoot from the free throw line.\n\n" + "Next level (1) : Free throw line for " + ((PowerUpFreeThrow)p).getDurationGUI(1) + " seconds." : 
-				"Shoot from the free throw line for a fixed time.\n\n" + (p.getLevel() != p.getMaxLevel() ? "Current level (" + p.getLevel() + ") : +" + ( (((PowerUpFreeThrow)p).getDeltaDistance(p.getLevel()) + 0) / 80 * 100) + "% closer for " + ((PowerUpFreeThrow)p).getDurationGUI(p.getLevel()) + " seconds.\n" + 
-				"Next level (" + (p.getLevel()+1) + ") : +" + ( (((PowerUpFreeThrow)p).getDeltaDistance(p.getLevel() + 1) + 0) / 80 * 100) + "% closer for " + ((PowerUpFreeThrow)p).getDurationGUI(p.getLevel() + 1) + " seconds." :
-				"Current level (" + p.getMaxLevel() + ") : +" + ( (((PowerUpFreeThrow)p).getDeltaDistance(p.getMaxLevel()) + 0) / 80 * 100) + "% closer for " + ((PowerUpFreeThrow)p).getDurationGUI(p.getLevel()) + " seconds." ) )
+				"Shoot from the free throw line for a fixed time.\n\n" + (p.getLevel() != p.getMaxLevel() ? "Current level (" + p.getLevel() + ") : +" + (((PowerUpFreeThrow)p).getDeltaDistance(p.getLevel()) / 80 * 100) + "% closer for " + ((PowerUpFreeThrow)p).getDurationGUI(p.getLevel()) + " seconds.\n" + 
+				"Next level (" + (p.getLevel()+1) + ") : +" + (((PowerUpFreeThrow)p).getDeltaDistance(p.getLevel() + 1) / 80 * 100) + "% closer for " + ((PowerUpFreeThrow)p).getDurationGUI(p.getLevel() + 1) + " seconds." :
+				"Current level (" + p.getMaxLevel() + ") : +" + (((PowerUpFreeThrow)p).getDeltaDistance(p.getMaxLevel()) / 80 * 100) + "% closer for " + ((PowerUpFreeThrow)p).getDurationGUI(p.getLevel()) + " seconds." ) )
 				: (id == Globals.PRECISION ? "Increase your precision for a fixed time.\n\n" + (p.getLevel() == 0 ? "Next level (1) : +"+ ((PowerUpPrecision)p).getPercentAim(1)+"% aim." :
 				(p.getLevel() != p.getMaxLevel() ? "Current level (" + p.getLevel() + ") : +"+ ((PowerUpPrecision)p).getPercentAim(p.getLevel()) + "% aim.\n" +
 				"Next level (" + (p.getLevel()+1) + ") : +"  + ((PowerUpPrecision)p).getPercentAim(p.getLevel()+1) + "% aim." : 
@@ -1880,10 +1880,9 @@ public class MainMenu : MonoBehaviour {
 	public virtual void updatePowersGUI()
 	{
 		int n = 1;
-		foreach (PowerUp o in (IEnumerable)Globals.powers)
+		foreach (PowerUp p in Globals.powers)
 		{
 			
-			PowerUp p = (PowerUp)o;
 			if ( p.getLevel() > 0 )
 			{
 				if (p.getLevel() < p.getMaxLevel() )
@@ -2073,20 +2072,17 @@ public class MainMenu : MonoBehaviour {
 		
 		this.lastState = Globals.state;
 		Globals.state = s;
-		int n;
-		STATE s2 = s;
-		if (s2 == STATE.GAME)
+		if (s == STATE.GAME)
 		{
-			foreach (PowerUp p in (IEnumerable)Globals.powers)
+			foreach (PowerUp p in Globals.powers)
 			{
-				PowerUp p2 = (PowerUp)p;
-				if (p2.getLevel() > 0)
+				if (p.getLevel() > 0)
 				{
-					p2.setEnabled (true);
+					p.setEnabled (true);
 				}
 				else
 				{
-					p2.setEnabled (false);
+					p.setEnabled (false);
 				}
 			}
 			foreach (GameObject _basket in GameObject.FindGameObjectsWithTag("Ball"))
@@ -2105,14 +2101,14 @@ public class MainMenu : MonoBehaviour {
 				plus.startGame();
 			
 			
-			GameObject obj_bask = UnityEngine.Object.Instantiate((UnityEngine.Object)ball_object, Vector3.zero, Quaternion.identity)  as GameObject;
+			GameObject obj_bask = UnityEngine.Object.Instantiate(ball_object, Vector3.zero, Quaternion.identity)  as GameObject;
 			BasketballController _ball_script = obj_bask.GetComponent<BasketballController>();
 				
 			_ball_script.firstBall = true;
 			
 			gamegui.enabled = true;
 		}
-		else if (s2 == STATE.MENU)
+		else if (s == STATE.MENU)
 		{
 			
 			foreach (GameObject _basket in GameObject.FindGameObjectsWithTag("Ball"))
@@ -2120,9 +2116,7 @@ public class MainMenu : MonoBehaviour {
 				UnityEngine.Object.Destroy(_basket);
 			}
 			
-			n = num_logros_unpaid;
-			
-			if (n >= 1)
+			if (num_logros_unpaid >= 1)
 	  		{
 				
 	  			menugui.FindElement("logrosbut_android").featured = true;
@@ -2136,7 +2130,7 @@ public class MainMenu : MonoBehaviour {
 			header.enabled = true;
 			menugui.enabled = true;
 		}
-		else if (s2 == STATE.POWER_SELECTION)
+		else if (s == STATE.POWER_SELECTION)
 		{
 			DefaultGUI.GUIObject scrollbox = powerselgui.FindElement("scrollbox");
 			
@@ -2161,12 +2155,12 @@ public class MainMenu : MonoBehaviour {
 			header.enabled = true;
 			powerselgui.enabled = true;
 		}
-		else if (s2 == STATE.BUY_COINS)
+		else if (s == STATE.BUY_COINS)
 		{
 			header.enabled = true;
 			store.enabled = true;
 		}
-		else if (s2 == STATE.SCORE)
+		else if (s == STATE.SCORE)
 		{
 			scoregui.enabled = true;
 			
@@ -2185,9 +2179,7 @@ public class MainMenu : MonoBehaviour {
 				UnityEngine.Object.Destroy(_basket);
 			}
 			
-			n = num_logros_unpaid;
-			
-			if (n >= 1)
+			if (num_logros_unpaid >= 1)
 	  		{
 				scoregui.FindElement("logrobut").featured = true;
 	  		}
@@ -2221,11 +2213,11 @@ public class MainMenu : MonoBehaviour {
 				show_video_alert_count--;
 			}
 		}
-		else if (s2 == STATE.PAUSE)
+		else if (s == STATE.PAUSE)
 		{
 			pausegui.enabled = true;
 		}
-		else if (s2 == STATE.LOGROS)
+		else if (s == STATE.LOGROS)
 		{
 			if (FacebookIntegration.achievements.Count > 0)
 			{
@@ -2244,7 +2236,7 @@ public class MainMenu : MonoBehaviour {
 			
 			
 		}
-		else if (s2 == STATE.TOP)
+		else if (s == STATE.TOP)
 		{
 			if (FacebookIntegration.scores != null)
 			{
@@ -2259,7 +2251,7 @@ public class MainMenu : MonoBehaviour {
 				createInformation("TOP SCORES","You must be logged in to facebook to see the top scores", "OK", 0);
 			}
 		}
-		else if (s2== STATE.TOPGLOBAL)
+		else if (s == STATE.TOPGLOBAL)
 		{
 			if (FacebookIntegration.globalScores != null)
 			{
@@ -2274,7 +2266,7 @@ public class MainMenu : MonoBehaviour {
 				createInformation("TOP SCORES","You must be logged in to facebook to see the top scores", "OK", 0);
 			}
 		}
-		else if (s2 == STATE.REQUESTS)
+		else if (s == STATE.REQUESTS)
 		{
 			if (facebook.loged)
 			{
@@ -2290,7 +2282,7 @@ public class MainMenu : MonoBehaviour {
 				createInformation("FRIENDS","You must be logged in to facebook to see friends' interaction", "OK", 0);	
 			}
 		}
-		else if (s2== STATE.LEVELS)
+		else if (s == STATE.LEVELS)
 		{
 			hideLevelPopup();
 			createLevels();
@@ -2392,9 +2384,8 @@ public class MainMenu : MonoBehaviour {
       	box_points.array_data.Clear();
       	box_info.array_data.Clear();
       	box_image.array_data.Clear();
-      	foreach (System.String o in (IEnumerable)FacebookIntegration.achievements.Keys)
+      	foreach (String s in FacebookIntegration.achievements.Keys)
       	{
-      		String s = (String)o;
         	FBlogro fBlogro = FacebookIntegration.achievements[s];
         	DefaultGUI.GUIObjectData item = new DefaultGUI.GUIObjectData(true);
         	item.text = fBlogro.title;

@@ -16,7 +16,7 @@ public class PowerSeletion : MonoBehaviour
 
 	public Texture[] tex_powers;
 
-	private object ball_object;
+	private UnityEngine.Object ball_object;
 
 	private Rect rect_start;
 
@@ -111,13 +111,13 @@ public class PowerSeletion : MonoBehaviour
 		b_enabled = true;
 		// Width over height as floats, so a 768x1024 portrait screen gives 0.75 rather than the
 		// integer 0.
-		ratio = ((float)Screen.width + (float)0) / ((float)Screen.height + (float)0);
+		ratio = (float)Screen.width / Screen.height;
 		ball_object = Resources.Load("ball");
 		// Sizes are scaled from a 768x1024 reference layout. The integer division runs before the
 		// float conversion, so on a 1536x2048 screen the start button is 600 by 200.
-		float num = 300 * Screen.width / 768;
-		float num2 = 100 * Screen.height / 1024;
-		rect_start = new Rect((float)(Screen.width / 2) - num / 2f, (float)Screen.height * 0.8f, num, num2);
+		float start_width = 300 * Screen.width / 768;
+		float start_height = 100 * Screen.height / 1024;
+		rect_start = new Rect(Screen.width / 2 - start_width / 2f, Screen.height * 0.8f, start_width, start_height);
 		btn_power_width = 180f * Screen.width / 768;
 		// The height is scaled by screen width against 1024, so it keeps a fixed aspect instead of
 		// following screen height.
@@ -126,10 +126,10 @@ public class PowerSeletion : MonoBehaviour
 		power_offsetY = 0f;
 		// The left edge sits one button width plus an offset left of a centred button, which is
 		// the leftmost of three buttons centred on the screen.
-		rect_power_original = new Rect((float)(Screen.width / 2) - btn_power_width / 2f - button_offset - btn_power_width, (float)Screen.height * 0.5f, btn_power_width, btn_power_height);
+		rect_power_original = new Rect(Screen.width / 2 - btn_power_width / 2f - button_offset - btn_power_width, Screen.height * 0.5f, btn_power_width, btn_power_height);
 		// The card leaves an 18-pixel margin on the screen width.
 		power_width = Screen.width - 18;
-		power_height = (float)(270 * Screen.height / 1024);
+		power_height = 270 * Screen.height / 1024;
 		rect_power_original_1 = new Rect(0f, 0f, power_width, power_height);
 		powertex_width = power_height * 0.3f;
 		powertex_height = powertex_width;
@@ -147,21 +147,18 @@ public class PowerSeletion : MonoBehaviour
 		// This copies the select rect, not rect_update_original, so both start with the same
 		// bounds.
 		rect_update = rect_select_original;
-		Rect rect = default(Rect);
-		tex_rect = rect;
-		float num3 = (float)Screen.width * 0.08f;
-		float num4 = num3;
-		rect_back = new Rect(3f, (float)Screen.height - 3f - num4, num3, num4);
-		float width = powertex_width;
-		float num5 = 30f * Screen.height / 1024;
-		rect_plabel_original = new Rect(rect_power_original_1.x, rect_power_original_1.y + powertex_height + 2f, width, num5);
+		tex_rect = default(Rect);
+		float back_size = Screen.width * 0.08f;
+		rect_back = new Rect(3f, Screen.height - 3f - back_size, back_size, back_size);
+		float plabel_height = 30f * Screen.height / 1024;
+		rect_plabel_original = new Rect(rect_power_original_1.x, rect_power_original_1.y + powertex_height + 2f, powertex_width, plabel_height);
 		// The info text spans what remains between the icon and the right-hand buttons, less 10
 		// pixels of padding.
-		float width2 = power_width - powertex_width - icon_tex_offset_x - select_width - 10f;
-		float height = power_height * 0.8f;
-		rect_pinfo_original = new Rect(rect_power_original_1.x + powertex_width + icon_tex_offset_x + 15f, rect_power_original_1.y + 20f * Screen.height / 1024, width2, height);
-		rect_coins = new Rect(0f, 0f, Screen.width, (float)Screen.height * 0.0399f);
-		rect_scrollScreenView = new Rect(0f, (float)Screen.height * 0.05f, Screen.width, (float)Screen.height - (float)Screen.height * 0.15f);
+		float pinfo_width = power_width - powertex_width - icon_tex_offset_x - select_width - 10f;
+		float pinfo_height = power_height * 0.8f;
+		rect_pinfo_original = new Rect(rect_power_original_1.x + powertex_width + icon_tex_offset_x + 15f, rect_power_original_1.y + 20f * Screen.height / 1024, pinfo_width, pinfo_height);
+		rect_coins = new Rect(0f, 0f, Screen.width, Screen.height * 0.0399f);
+		rect_scrollScreenView = new Rect(0f, Screen.height * 0.05f, Screen.width, Screen.height - Screen.height * 0.15f);
 		// The scroll content holds six cards, one for each power-up handled in
 		// getDescriptionForPower.
 		rect_scrollTotal = new Rect(0f, 0f, power_width, (power_height + power_offsetY) * 6f);
@@ -314,7 +311,7 @@ public class PowerSeletion : MonoBehaviour
 		plus.startGame();
 		Globals.state = STATE.GAME;
 		// The ball is created only after the camera, basket and controller have started.
-		Instantiate((UnityEngine.Object)ball_object,Vector3.zero,Quaternion.identity);
+		Instantiate(ball_object,Vector3.zero,Quaternion.identity);
 	}
 
 	private bool isPowerAssigned(int id)

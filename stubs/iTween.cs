@@ -31,7 +31,7 @@ public class iTween : MonoBehaviour
 	public static void MoveBy(GameObject target, Vector3 amount, float time) { Launch(target, "moveby", Hash("amount", amount, "time", time)); }
 	public static void RotateBy(GameObject target, Vector3 amount, float time) { Launch(target, "rotateby", Hash("amount", amount, "time", time)); }
 	public static void FadeTo(GameObject target, float alpha, float time) { Launch(target, "fadeto", Hash("alpha", alpha, "time", time)); }
-	public static void ValueTo(GameObject target, IDictionary args) { Launch(target, "valueto", args); }
+	public static void ValueTo(GameObject target, Hashtable args) { Launch(target, "valueto", args); }
 
 	private static void Launch(GameObject target, string kind, IDictionary args)
 	{
