@@ -120,8 +120,8 @@ public static class Scene
 		plusGo.AddComponent<ParticleSystem>();
 		PowerUpController plus = plusGo.AddComponent<PowerUpController>();
 		plus.camara = cameraGo;
-		plus.textures = new Texture[6];
-		for (int i = 0; i < 6; i++) plus.textures[i] = Blank();
+		plus.textures = new Texture[Globals.MAX_POWERS];
+		for (int i = 0; i < Globals.MAX_POWERS; i++) plus.textures[i] = Blank();
 		plus.backgroundTexture = Blank();
 		plus.style = new GUIStyle();
 		plus.game_gui = Gui["GUIGame"];

@@ -161,7 +161,7 @@ public class PowerSeletion : MonoBehaviour
 		rect_scrollScreenView = new Rect(0f, Screen.height * 0.05f, Screen.width, Screen.height - Screen.height * 0.15f);
 		// The scroll content holds six cards, one for each power-up handled in
 		// getDescriptionForPower.
-		rect_scrollTotal = new Rect(0f, 0f, power_width, (power_height + power_offsetY) * 6f);
+		rect_scrollTotal = new Rect(0f, 0f, power_width, (power_height + power_offsetY) * Globals.MAX_POWERS);
 		state = 0;
 	}
 

@@ -2,7 +2,7 @@ using System;
 
 /// <summary>
 /// A power-up with a saved level (0 locked .. getMaxLevel()) and its state in the current game.
-/// The price from level L to L+1 of power id is Costs.cost[id + 6 * L].
+/// The price from level L to L+1 of power id is Costs.cost[id + Globals.MAX_POWERS * L].
 /// </summary>
 public abstract class PowerUp
 {
@@ -38,13 +38,13 @@ public abstract class PowerUp
 	public static int getTotalCostLevel(int id, int level)
 	{
 		int total = 0;
-		for (int l = 0; l < level; l++) total += Costs.cost[id + 6 * l];
+		for (int l = 0; l < level; l++) total += Costs.cost[id + Globals.MAX_POWERS * l];
 		return total;
 	}
 
 	public virtual int getUnlockCost() { return Costs.cost[getId()]; }
-	public virtual int getLevelUpCost() { return level < getMaxLevel() ? Costs.cost[getId() + 6 * level] : 0; }
-	public virtual int getCurrentLevelCost() { return level > 0 ? Costs.cost[getId() + 6 * (level - 1)] : 0; }
+	public virtual int getLevelUpCost() { return level < getMaxLevel() ? Costs.cost[getId() + Globals.MAX_POWERS * level] : 0; }
+	public virtual int getCurrentLevelCost() { return level > 0 ? Costs.cost[getId() + Globals.MAX_POWERS * (level - 1)] : 0; }
 
 	public virtual void setEnabled(bool b) { enabled = b; }
 	public virtual bool isEnabled() { return enabled; }

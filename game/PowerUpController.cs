@@ -91,7 +91,7 @@ public class PowerUpController : MonoBehaviour {
 	private DefaultGUI.GUIObject powerup_alert;
 	private bool startSorteo;
 	public virtual void Start(){
-		powerup_icons = new DefaultGUI.GUIObject[6];
+		powerup_icons = new DefaultGUI.GUIObject[Globals.MAX_POWERS];
 		
 		powerup_bg=game_gui.FindElement("powerup_bg");
 		powerup_bg.array_num=0;
@@ -125,7 +125,7 @@ public class PowerUpController : MonoBehaviour {
 
 		powerup_bg.visible=false;
 		powerup_bg.array_num=0;
-		for (int i=0;i<6; i++) {
+		for (int i=0;i<Globals.MAX_POWERS; i++) {
 			powerup_icons[i].visible=false;
 		}
 		
