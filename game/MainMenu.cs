@@ -1950,46 +1950,46 @@ public class MainMenu : MonoBehaviour {
       	
 		int length = Levels.levels.Length;
 		int n;
-      	int n2 = 3;
+      	int previous_stars = 3;
       	n = 0;
       	
 		for (;n < length; ++n)
       	{
-			DefaultGUI.GUIObjectData item = new DefaultGUI.GUIObjectData(true);
-        		item.text = ((n + 1)).ToString();
-        		if (n2 > 0)
+			DefaultGUI.GUIObjectData button_cell = new DefaultGUI.GUIObjectData(true);
+        		button_cell.text = ((n + 1)).ToString();
+        		if (previous_stars > 0)
         		{
-          			item.enabled = true;
+          			button_cell.enabled = true;
         		}
         		else
         		{
-         			item.enabled = false;
+         			button_cell.enabled = false;
         		}
         		
-        		box_button.array_data.Add(item);
+        		box_button.array_data.Add(button_cell);
         		
 			  	int stars = PlayerPrefs.GetInt ("StarsLevel_" + n, 0);
-			  	n2 = stars;
-			  	DefaultGUI.GUIObjectData item2 = new DefaultGUI.GUIObjectData(true);
+			  	previous_stars = stars;
+			  	DefaultGUI.GUIObjectData stars1_cell = new DefaultGUI.GUIObjectData(true);
         		if (stars < 1)
         		{
-          			item2.visible = false;
+          			stars1_cell.visible = false;
         		}
-        		box_stars1.array_data.Add(item2);
+        		box_stars1.array_data.Add(stars1_cell);
 
-			  	DefaultGUI.GUIObjectData item3 = new DefaultGUI.GUIObjectData(true);
+			  	DefaultGUI.GUIObjectData stars2_cell = new DefaultGUI.GUIObjectData(true);
         		if (stars < 2)
         		{
-          			item3.visible = false;
+          			stars2_cell.visible = false;
         		}
-        		box_stars2.array_data.Add(item3);
+        		box_stars2.array_data.Add(stars2_cell);
 
-			  	DefaultGUI.GUIObjectData item4 = new DefaultGUI.GUIObjectData(true);
+			  	DefaultGUI.GUIObjectData stars3_cell = new DefaultGUI.GUIObjectData(true);
         		if (stars < 3)
         		{
-          			item4.visible = false;
+          			stars3_cell.visible = false;
         		}
-   				box_stars3.array_data.Add(item4);
+   				box_stars3.array_data.Add(stars3_cell);
       }
    }
 	
@@ -2085,9 +2085,9 @@ public class MainMenu : MonoBehaviour {
 					p.setEnabled (false);
 				}
 			}
-			foreach (GameObject _basket in GameObject.FindGameObjectsWithTag("Ball"))
+			foreach (GameObject ball in GameObject.FindGameObjectsWithTag("Ball"))
 			{
-				UnityEngine.Object.Destroy(_basket);
+				UnityEngine.Object.Destroy(ball);
 			}
 			
 			
@@ -2101,8 +2101,8 @@ public class MainMenu : MonoBehaviour {
 				plus.startGame();
 			
 			
-			GameObject obj_bask = UnityEngine.Object.Instantiate(ball_object, Vector3.zero, Quaternion.identity)  as GameObject;
-			BasketballController _ball_script = obj_bask.GetComponent<BasketballController>();
+			GameObject obj_ball = UnityEngine.Object.Instantiate(ball_object, Vector3.zero, Quaternion.identity)  as GameObject;
+			BasketballController _ball_script = obj_ball.GetComponent<BasketballController>();
 				
 			_ball_script.firstBall = true;
 			
@@ -2111,9 +2111,9 @@ public class MainMenu : MonoBehaviour {
 		else if (s == STATE.MENU)
 		{
 			
-			foreach (GameObject _basket in GameObject.FindGameObjectsWithTag("Ball"))
+			foreach (GameObject ball in GameObject.FindGameObjectsWithTag("Ball"))
 			{
-				UnityEngine.Object.Destroy(_basket);
+				UnityEngine.Object.Destroy(ball);
 			}
 			
 			if (num_logros_unpaid >= 1)
@@ -2174,9 +2174,9 @@ public class MainMenu : MonoBehaviour {
 			
 			
 			
-			foreach (GameObject _basket in GameObject.FindGameObjectsWithTag("Ball"))
+			foreach (GameObject ball in GameObject.FindGameObjectsWithTag("Ball"))
 			{
-				UnityEngine.Object.Destroy(_basket);
+				UnityEngine.Object.Destroy(ball);
 			}
 			
 			if (num_logros_unpaid >= 1)
@@ -2309,15 +2309,15 @@ public class MainMenu : MonoBehaviour {
 		
 		int n;
 		DefaultGUI.GUIObject box_label = levels.FindElement("levelbutton");
-      	int n2 = 3;
+      	int previous_stars = 3;
       	
       	for (n = 0; n < box_label.array_data.Count; ++n)
       	{
-        	 if (n2 > 0)
+        	 if (previous_stars > 0)
         	{
 				box_label.array_data[n].enabled = true;
         	}
-        	n2 = PlayerPrefs.GetInt("StarsLevel_" + n, 0);
+        	previous_stars = PlayerPrefs.GetInt("StarsLevel_" + n, 0);
       	}
       	
 
@@ -2387,39 +2387,39 @@ public class MainMenu : MonoBehaviour {
       	foreach (String s in FacebookIntegration.achievements.Keys)
       	{
         	FBlogro fBlogro = FacebookIntegration.achievements[s];
-        	DefaultGUI.GUIObjectData item = new DefaultGUI.GUIObjectData(true);
-        	item.text = fBlogro.title;
+        	DefaultGUI.GUIObjectData group_cell = new DefaultGUI.GUIObjectData(true);
+        	group_cell.text = fBlogro.title;
         	if (fBlogro.achieved())
         	{
-          		item.tex = box_group.tex_pressed;
+          		group_cell.tex = box_group.tex_pressed;
         	}
-        	box_group.array_data.Add(item);
-        	DefaultGUI.GUIObjectData item2 = new DefaultGUI.GUIObjectData(true);
-        	item2.text = fBlogro.points + string.Empty;
-        	item2.payload = fBlogro.id  + string.Empty; 
+        	box_group.array_data.Add(group_cell);
+        	DefaultGUI.GUIObjectData points_cell = new DefaultGUI.GUIObjectData(true);
+        	points_cell.text = fBlogro.points + string.Empty;
+        	points_cell.payload = fBlogro.id  + string.Empty; 
         	if (fBlogro.checkAlreadyPaid() || !fBlogro.achieved())
         	{
-          	item2.enabled =false;
+          	points_cell.enabled =false;
         	}
         	
-        	box_points.array_data.Add(item2);
-        	DefaultGUI.GUIObjectData item3 = new DefaultGUI.GUIObjectData(true);
-        	item3.text = fBlogro.description;
+        	box_points.array_data.Add(points_cell);
+        	DefaultGUI.GUIObjectData info_cell = new DefaultGUI.GUIObjectData(true);
+        	info_cell.text = fBlogro.description;
         	if (fBlogro.achieved())
         	{
           		if (fBlogro.likes > 0)
           		{
-            		item3.text = item3.text + ","  + fBlogro.likes + " likes";
+            		info_cell.text = info_cell.text + ","  + fBlogro.likes + " likes";
           		}
           		if (fBlogro.comments > 0)
           		{
-            		item3.text = item3.text + ","  + fBlogro.comments + " comments";
+            		info_cell.text = info_cell.text + ","  + fBlogro.comments + " comments";
           		}
         	}
-        	box_info.array_data.Add(item3);
-        	DefaultGUI.GUIObjectData item4 = new DefaultGUI.GUIObjectData(true);
-        	item4.tex = fBlogro.image;
-        	box_image.array_data.Add(item4);
+        	box_info.array_data.Add(info_cell);
+        	DefaultGUI.GUIObjectData image_cell = new DefaultGUI.GUIObjectData(true);
+        	image_cell.tex = fBlogro.image;
+        	box_image.array_data.Add(image_cell);
         	++n;
       }
       DefaultGUI.GUIObject scrollbox = logrosgui.FindElement("scrollbox");
@@ -2490,15 +2490,15 @@ public class MainMenu : MonoBehaviour {
       	for (;n < FacebookIntegration.scores.Length; ++n)
       	{
 	          FBprofile fBprofile = FacebookIntegration.scores[n];
-	          DefaultGUI.GUIObjectData item = new DefaultGUI.GUIObjectData(true);
-	          item.text = fBprofile.name;
-	          box_group.array_data.Add(item);
-	          DefaultGUI.GUIObjectData item2 = new DefaultGUI.GUIObjectData(true);
-	          item2.text = "" + (n + 1);
-	          box_rank.array_data.Add(item2);
-	          DefaultGUI.GUIObjectData item3 = new DefaultGUI.GUIObjectData(true);
-	          item3.text = fBprofile.score;
-	          box_score.array_data.Add(item3);
+	          DefaultGUI.GUIObjectData group_cell = new DefaultGUI.GUIObjectData(true);
+	          group_cell.text = fBprofile.name;
+	          box_group.array_data.Add(group_cell);
+	          DefaultGUI.GUIObjectData rank_cell = new DefaultGUI.GUIObjectData(true);
+	          rank_cell.text = "" + (n + 1);
+	          box_rank.array_data.Add(rank_cell);
+	          DefaultGUI.GUIObjectData score_cell = new DefaultGUI.GUIObjectData(true);
+	          score_cell.text = fBprofile.score;
+	          box_score.array_data.Add(score_cell);
 	  		
 	          if (fBprofile.picture != null && fBprofile.picture != string.Empty)
 	          {
@@ -2542,15 +2542,15 @@ public class MainMenu : MonoBehaviour {
 			  if (fBprofile.id == null || fBprofile.id == string.Empty)
 				continue;
 			  
-	          DefaultGUI.GUIObjectData item = new DefaultGUI.GUIObjectData(true);
-	          item.text = fBprofile.name;
-	          box_group.array_data.Add(item);
-	          DefaultGUI.GUIObjectData item2 = new DefaultGUI.GUIObjectData(true);
-	          item2.text = fBprofile.globalRank;
-	          box_rank.array_data.Add(item2);
-	          DefaultGUI.GUIObjectData item3 = new DefaultGUI.GUIObjectData(true);
-	          item3.text = fBprofile.score;
-	          box_score.array_data.Add(item3);
+	          DefaultGUI.GUIObjectData group_cell = new DefaultGUI.GUIObjectData(true);
+	          group_cell.text = fBprofile.name;
+	          box_group.array_data.Add(group_cell);
+	          DefaultGUI.GUIObjectData rank_cell = new DefaultGUI.GUIObjectData(true);
+	          rank_cell.text = fBprofile.globalRank;
+	          box_rank.array_data.Add(rank_cell);
+	          DefaultGUI.GUIObjectData score_cell = new DefaultGUI.GUIObjectData(true);
+	          score_cell.text = fBprofile.score;
+	          box_score.array_data.Add(score_cell);
 	  		
 	          if (fBprofile.picture != null && fBprofile.picture != string.Empty)
 	          {
@@ -2641,45 +2641,45 @@ public class MainMenu : MonoBehaviour {
       	for (n = 0; n < FacebookIntegration.requests.Length; ++n)
       	{
 	          FBrequest fBrequest = FacebookIntegration.requests[n];
-	          DefaultGUI.GUIObjectData item = new DefaultGUI.GUIObjectData(true);
-	          item.text = fBrequest.from_name;
+	          DefaultGUI.GUIObjectData group_cell = new DefaultGUI.GUIObjectData(true);
+	          group_cell.text = fBrequest.from_name;
 	          if (fBrequest.type == "request")
 	          {
-	            item.tex = box_group.tex_pressed;
+	            group_cell.tex = box_group.tex_pressed;
 	          }
-	          box_group.array_data.Add(item);
-	          DefaultGUI.GUIObjectData item2 = new DefaultGUI.GUIObjectData(true);
+	          box_group.array_data.Add(group_cell);
+	          DefaultGUI.GUIObjectData button_cell = new DefaultGUI.GUIObjectData(true);
 	          
 	          if (fBrequest.type == "request")
 	          {
-	            item2.text = "Yes";
+	            button_cell.text = "Yes";
 	          }
 	          else if (fBrequest.type == "gift")
 	          {
-	            item2.text = "OK!";
+	            button_cell.text = "OK!";
 	          }
 	          else if (fBrequest.type == "invite")
 	          {
-	            item2.text = "+1";
+	            button_cell.text = "+1";
 	          }
 	          
-	          box_button.array_data.Add(item2);
-	          DefaultGUI.GUIObjectData item3 = new DefaultGUI.GUIObjectData(true);
+	          box_button.array_data.Add(button_cell);
+	          DefaultGUI.GUIObjectData info_cell = new DefaultGUI.GUIObjectData(true);
 	          
 	          if (fBrequest.type == "request")
 	          {
-	            item3.text = "is the one who invited you to play Swipe Basketball";
+	            info_cell.text = "is the one who invited you to play Swipe Basketball";
 	          }
 	          else if (fBrequest.type == "gift")
 	          {
-	            item3.text = "has sent you 10 coins, do you accept them?";
+	            info_cell.text = "has sent you 10 coins, do you accept them?";
 	          }
 	          else if (fBrequest.type == "invite")
 	          {
-	            item3.text = "has started playing Swipe Basketball!";
+	            info_cell.text = "has started playing Swipe Basketball!";
 	          }
 	          
-	          box_info.array_data.Add(item3);
+	          box_info.array_data.Add(info_cell);
 	          if (fBrequest.picture != null && fBrequest.picture != string.Empty)
 	          {
 				
